@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SingletonReferences : MonoBehaviour
+{
+    [SerializeField]
+    private MasterManager masterManager;
+}
