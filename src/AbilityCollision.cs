@@ -6,9 +6,9 @@ public class AbilityCollision : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The grandparent must carry an AbilityCast with a chosen ability. Only a classUsing of
-        // "Damage" enables hits.
-        if(gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponent<AbilityCast>().ChosenAbility.classUsing.Equals("Damage"))
+        // The grandparent must carry an AbilityCast with a chosen ability. Only the Hunter's
+        // classUsing enables hits.
+        if(gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponent<AbilityCast>().ChosenAbility.classUsing.Equals("Hunter"))
         {
             dmgAbiltiy = (DmgAbiltiy)gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponent<AbilityCast>().ChosenAbility;
         }

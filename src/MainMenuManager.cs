@@ -18,6 +18,8 @@ public class MainMenuManager : MonoBehaviourPunCallbacks
 
     public void SingleplayerStartButtonClick()
     {
+        singleplayerMenu.SetActive(true);
+        mainMenu.SetActive(false);
     }
     public void MultiplayerStartButtonClick()   //Verbinden mit dem Multiplayer
     {

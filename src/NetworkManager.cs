@@ -1,6 +1,5 @@
 using Photon;
 using Photon.Pun;
-using Photon.Pun.Demo.PunBasics;
 using Photon.Realtime;
 using System;
 using UnityEngine;

@@ -72,7 +72,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
 
         bomb = gameObject.GetComponent<Bomb>();
 
-        if ((int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"] == 1 && photonView.IsMine)
+        if ((int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"] == 2 && photonView.IsMine)
         {
             GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
             transform.LookAt(tmp.transform);
@@ -107,7 +107,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
             {
                 controller.enabled = false;
                 this.transform.position = new Vector3(spawnPlayer.OldX, spawnPlayer.ySpawnOffset, spawnPlayer.OldZ);
-                if ((int)(PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"]) == 1)
+                if ((int)(PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"]) == 2)
                 {
                     GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
                     transform.LookAt(tmp.transform);

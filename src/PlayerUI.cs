@@ -250,5 +250,7 @@ public class PlayerUI : MonoBehaviour
 
     private void Timer()
     {
+        // The round's time left, as RoundManager's countdown text shows it.
+        gameTimeText.text = FindObjectOfType<RoundManager>().countdownText.text;
     }
 }

@@ -184,16 +184,11 @@ public class RangedWeapon : Weapon
 
 
     /**
-     * Back from achzenchieren.
+     * Back from achzenchieren, one step a call; WeaponSlot calls it every frame while not aiming.
      */
     public void resetCam(float targetFoV)
     {
         fpsCam.fieldOfView = Mathf.Lerp(fpsCam.fieldOfView, targetFoV, aDSTime);
-
-        if (fpsCam.fieldOfView < targetFoV)
-        {
-            resetCam(targetFoV);
-        }
     }
 
     /**

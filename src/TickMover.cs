@@ -1,7 +1,6 @@
 using Photon.Pun;
 using Photon.Pun.Simple;
 using UnityEngine;
-using UnityEngine.Networking;
 
 
 public class TickMover : MonoBehaviour, IOnPostSimulate
