@@ -274,7 +274,7 @@ public static class GameScene
         clickSounds = null;
 
         // The in-game overlay: round and bomb timers, the respawn countdown, the pause menu.
-        GameObject hud = Root("Hud", true);
+        GameObject hud = Root("RoundOverlay", true);
         hud.AddComponent<Canvas>();
         roundManager.countdownImage = Picture(hud, "RoundTimerImage", "TimerFrame").gameObject;
         roundManager.countdownImage.SetActive(false);
@@ -331,7 +331,7 @@ public static class GameScene
         RangedWeapon gunblade = Ranged("Gunblade", 8, 6, 2, RangedWeapon.Firemode.Semi);
         Set(gunblade, "shotgun", true);
         Set(gunblade, "numberOfBullets", 6);
-        Set(gunblade, "upRecoil", 4f);
+        Set(gunblade, "upRecoil", 1f);
         RangedWeapon bow = Ranged("Lightspeed Bow", 40, 5, 1, RangedWeapon.Firemode.Semi);
         bow.aimAble = true;
         Set(bow, "zoom", 2f);

@@ -75,13 +75,29 @@ public static class Commands
             output.WriteLine("note: " + e.Message);
             return true;
         }
-        if (verb == "wait")
+        catch (Exception e)
         {
-            Host.Run(Number(words[1]));
+            // What a script throws in a click or an RPC is printed, as Unity's console does.
+            Debug.LogException(e);
         }
-        else
+        try
         {
-            Host.Frame();
+            if (verb == "wait")
+            {
+                Host.Run(Number(words[1]));
+            }
+            else
+            {
+                Host.Frame();
+            }
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
+        if (Host.QuitRequested)
+        {
+            output.WriteLine("(the game quit)");
         }
         output.Flush();
         return !Host.QuitRequested;
@@ -156,25 +172,31 @@ public static class Commands
         }
     }
 
-    /// <summary>The first active scene object named so, or whose path ends in NAME (a/b/c).</summary>
+    /// <summary>
+    /// The first active scene object named so, or whose path ends in NAME (a/b/c); the exact
+    /// spelling first, then ignoring case.
+    /// </summary>
     public static GameObject Find(string name)
     {
         string[] parts = name.Split('/');
-        foreach (GameObject go in Host.SceneObjects())
+        foreach (StringComparison comparison in new[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase })
         {
-            if (go.activeInHierarchy && Matches(go.transform, parts))
+            foreach (GameObject go in Host.SceneObjects())
             {
-                return go;
+                if (go.activeInHierarchy && Matches(go.transform, parts, comparison))
+                {
+                    return go;
+                }
             }
         }
         return null;
     }
 
-    private static bool Matches(Transform t, string[] parts)
+    private static bool Matches(Transform t, string[] parts, StringComparison comparison)
     {
         for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
         {
-            if (t == null || !string.Equals(t.gameObject.name, parts[i], StringComparison.OrdinalIgnoreCase))
+            if (t == null || !string.Equals(t.gameObject.name, parts[i], comparison))
             {
                 return false;
             }

@@ -2,293 +2,190 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class GameObject : Object
 {
-    public partial class GameObject : Object
+    internal readonly List<Component> components = new();
+    // In a prefab or other template tree: out of the scene, never woken.
+    internal bool IsTemplate;
+    internal bool active = true;
+
+    public GameObject(string name)
     {
-        internal readonly List<Component> components = new List<Component>();
-        // Part of a prefab or other template tree: out of the scene, never woken.
-        internal bool IsTemplate;
-        private bool active = true;
-        private readonly Transform ownTransform;
+        this.name = name;
+        Attach(transform = new Transform());
+    }
 
-        public GameObject() : this("New Game Object")
+    public string tag { get; set; } = "Untagged";
+    public int layer { get; set; }
+    public Transform transform { get; }
+    public bool activeSelf => active;
+    public bool activeInHierarchy => active && transform.parent?.gameObject.activeInHierarchy != false;
+
+    // Activating wakes what is now active; deactivating stops coroutines.
+    public void SetActive(bool value)
+    {
+        if (active != value)
         {
-        }
-
-        public GameObject(string name)
-        {
-            this.name = name;
-            ownTransform = new Transform();
-            Attach(ownTransform);
-        }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
-
-        public Transform transform => ownTransform;
-
-        public GameObject gameObject => this;
-
-        public bool activeSelf => active;
-
-        public bool activeInHierarchy
-        {
-            get
-            {
-                Transform p = ownTransform.parent;
-                return active && (ReferenceEquals(p, null) || p.gameObject.activeInHierarchy);
-            }
-        }
-
-        /// <summary>Activating wakes what is now active; deactivating stops the coroutines under it.</summary>
-        public void SetActive(bool value)
-        {
-            if (active == value)
-            {
-                return;
-            }
             active = value;
-            if (value)
-            {
-                Wake();
-            }
-            else
-            {
-                Coroutine.StopInactive();
-            }
+            Refresh();
         }
+    }
 
-        public bool CompareTag(string tag) => this.tag == tag;
+    public bool CompareTag(string tag) => this.tag == tag;
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type componentType)
+    public Component AddComponent(Type componentType)
+    {
+        Component c = (Component)Activator.CreateInstance(componentType, true);
+        Attach(c);
+        if (c is MonoBehaviour b && !IsTemplate && activeInHierarchy)
         {
-            Component c = (Component)Activator.CreateInstance(componentType, true);
-            Attach(c);
-            if (c is MonoBehaviour b && !IsTemplate && activeInHierarchy)
-            {
-                b.awoken = true;
-                Host.Call(b, "Awake");
-            }
-            return c;
+            b.awoken = true;
+            Host.Call(b, "Awake");
         }
+        return c;
+    }
 
-        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+    public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+    public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+    public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-
-        public T[] GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-
-        /// <summary>Depth first, this object first; only active objects unless includeInactive.</summary>
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+    // Depth first, this object first; active objects only unless includeInactive.
+    public Component GetComponentInChildren(Type type, bool includeInactive = false)
+    {
+        if (!includeInactive && !activeInHierarchy)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return null;
-            }
-            Component found = GetComponent(type);
-            for (int i = 0; found == null && i < ownTransform.children.Count; i++)
-            {
-                found = ownTransform.children[i].gameObject.GetComponentInChildren(type, includeInactive);
-            }
-            return found;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<GameObject> tree = new List<GameObject>();
-            Collect(tree);
-            List<T> list = new List<T>();
-            foreach (GameObject g in tree)
-            {
-                if (includeInactive || g.activeInHierarchy)
-                {
-                    list.AddRange(g.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-
-        /// <summary>This object first, then up the parents.</summary>
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parent)
-            {
-                Component found = t.gameObject.GetComponent(type);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
             return null;
         }
-
-        /// <summary>The first active scene object with that tag, or null.</summary>
-        public static GameObject FindGameObjectWithTag(string tag)
+        Component found = GetComponent(type);
+        for (int i = 0; found == null && i < transform.children.Count; i++)
         {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
+            found = transform.children[i].gameObject.GetComponentInChildren(type, includeInactive);
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Array.FindAll(Resources.FindObjectsOfTypeAll<GameObject>(), g => !g.IsTemplate && g.tag == tag && g.activeInHierarchy);
-        }
-
-        /// <summary>Calls the method of that name (any access, 0 or 1 parameter) on every MonoBehaviour here, also disabled ones.</summary>
-        internal void SendMessageToBehaviours(string method, object arg)
-        {
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour b && !b.destroyed)
-                {
-                    Host.Call(b, method, arg);
-                }
-            }
-        }
-
-        internal void Attach(Component c)
-        {
-            c.gameObject = this;
-            components.Add(c);
-            Host.objects.Add(c);
-            if (c is MonoBehaviour b)
-            {
-                Host.behaviours.Add(b);
-            }
-        }
-
-        internal void SetActiveQuietly(bool value) => active = value;
-
-        internal void SetTemplate(bool value)
-        {
-            IsTemplate = value;
-            foreach (Transform child in ownTransform.children)
-            {
-                child.gameObject.SetTemplate(value);
-            }
-        }
-
-        // This object and all below it, parents first.
-        internal void Collect(List<GameObject> tree)
-        {
-            tree.Add(this);
-            foreach (Transform child in ownTransform.children)
-            {
-                child.gameObject.Collect(tree);
-            }
-        }
-
-        /// <summary>Awake for every script not yet woken on the active part of this tree, when it is in the scene.</summary>
-        internal void Wake()
-        {
-            if (IsTemplate || destroyed || !activeInHierarchy)
-            {
-                return;
-            }
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour b && !b.awoken && !b.destroyed && activeInHierarchy)
-                {
-                    b.awoken = true;
-                    Host.Call(b, "Awake");
-                }
-            }
-            foreach (Transform child in ownTransform.children.ToArray())
-            {
-                child.gameObject.Wake();
-            }
-        }
+        return found;
     }
 
-    public partial class Component : Object
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+
+    // This object first, then up the parents.
+    public T GetComponentInParent<T>()
     {
-        public GameObject gameObject { get; internal set; }
-
-        public Transform transform => gameObject.transform;
-
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
-
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentInChildren(type, includeInactive);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        Component found = null;
+        for (Transform t = transform; found == null && !ReferenceEquals(t, null); t = t.parent)
+        {
+            found = t.gameObject.GetComponent(typeof(T));
+        }
+        return (T)(object)found;
     }
 
-    public partial class Behaviour : Component
+    // The first active scene object with that tag, or null.
+    public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+    public static GameObject[] FindGameObjectsWithTag(string tag) => FindObjectsOfType<GameObject>().Where(g => g.tag == tag).ToArray();
+
+    // Calls method (any access, 0 or 1 parameter) on every MonoBehaviour here, disabled ones too.
+    internal void SendMessageToBehaviours(string method, object arg)
     {
-        /// <summary>Only an enabled behaviour starts and updates.</summary>
-        public bool enabled { get; set; } = true;
-
-        public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
+        foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray().Where(b => !b.destroyed))
+        {
+            Host.Call(b, method, arg);
+        }
     }
 
-    /// <summary>
-    /// A script. Unity's messages (Awake, Start, Update, FixedUpdate, OnDestroy, …) are its
-    /// methods of those names, private or public.
-    /// </summary>
-    public partial class MonoBehaviour : Behaviour
+    internal void Attach(Component c)
     {
-        internal bool awoken;
-        internal bool started;
+        c.gameObject = this;
+        components.Add(c);
+        Host.objects.Add(c);
+    }
 
-        /// <summary>Runs at once up to the first yield, then after the Updates of later frames.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
+    // This object and all below it, parents first.
+    internal List<GameObject> Tree()
+    {
+        List<GameObject> tree = new() { this };
+        foreach (Transform child in transform.children)
         {
-            return Coroutine.Begin(this, routine, null);
+            tree.AddRange(child.gameObject.Tree());
         }
+        return tree;
+    }
 
-        public Coroutine StartCoroutine(string methodName)
+    // After a move or (de)activation: wakes what is active, or stops coroutines that no longer run.
+    internal void Refresh()
+    {
+        if (activeInHierarchy)
         {
-            MethodInfo m = Host.FindMessage(GetType(), methodName, 0);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return Coroutine.Begin(this, (IEnumerator)m.Invoke(this, null), methodName);
+            Wake();
         }
-
-        /// <summary>Stops the coroutines of this script that were started by that name.</summary>
-        public void StopCoroutine(string methodName)
+        else
         {
-            Coroutine.StopWhere(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine.StopWhere(c => ReferenceEquals(c.owner, this) && ReferenceEquals(c.routine, routine));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutine.StopWhere(c => ReferenceEquals(c, routine));
-        }
-
-        /// <summary>Also stops the coroutine that calls it (it ends at its next yield).</summary>
-        public void StopAllCoroutines()
-        {
-            Coroutine.StopWhere(c => ReferenceEquals(c.owner, this));
+            Coroutine.StopInactive();
         }
     }
+
+    // Awakes every unwoken script on the active part of this tree, if it is in the scene.
+    internal void Wake()
+    {
+        if (IsTemplate || destroyed || !activeInHierarchy)
+        {
+            return;
+        }
+        foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray().Where(b => !b.awoken && !b.destroyed && activeInHierarchy))
+        {
+            b.awoken = true;
+            Host.Call(b, "Awake");
+        }
+        foreach (Transform child in transform.children.ToArray())
+        {
+            child.gameObject.Wake();
+        }
+    }
+}
+
+public partial class Component : Object
+{
+    public GameObject gameObject { get; internal set; }
+    public Transform transform => gameObject.transform;
+    public string tag => gameObject.tag;
+    public T GetComponent<T>() => gameObject.GetComponent<T>();
+    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+    public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+    public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+}
+
+public partial class Behaviour : Component
+{
+    // Only an enabled behaviour starts and updates.
+    public bool enabled { get; set; } = true;
+}
+
+// A script: Unity's messages (Awake, Start, Update, …) are its methods of those names, of any access.
+public partial class MonoBehaviour : Behaviour
+{
+    internal bool awoken, started;
+
+    // Runs at once to the first yield, later after the Updates.
+    public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Begin(this, routine, null);
+
+    public Coroutine StartCoroutine(string methodName)
+    {
+        MethodInfo m = Host.FindMessage(GetType(), methodName, 0);
+        if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+        {
+            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+            return null;
+        }
+        return Coroutine.Begin(this, (IEnumerator)m.Invoke(this, null), methodName);
+    }
+
+    // Stops the coroutines of this script that were started by that name.
+    public void StopCoroutine(string methodName) => Coroutine.StopWhere(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
+
+    // Also stops the coroutine that calls it (it ends at its next yield).
+    public void StopAllCoroutines() => Coroutine.StopWhere(c => ReferenceEquals(c.owner, this));
 }

@@ -1,241 +1,132 @@
 // Stand-in for Unity's engine (not the real UnityEngine): UI widgets keep their values and fire their events; nothing is drawn and there is no pointer input.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
-namespace UnityEngine
-{
-    /// <summary>
-    /// The root of a UI; switching it off hides its widgets (the host's display reads this).
-    /// </summary>
-    public class Canvas : Behaviour
-    {
-    }
+namespace UnityEngine.UI;
 
-    /// <summary>
-    /// The UI placement of an object, kept beside its Transform. Layout groups set it.
-    /// </summary>
-    public class RectTransform : Component
-    {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
-    }
+public abstract class Graphic : MonoBehaviour
+{
+    public Color color = Color.white;
 }
 
-namespace UnityEngine.UI
+public class Text : Graphic
 {
-    public abstract class Graphic : MonoBehaviour
+    public string text = "";
+}
+
+public class Image : Graphic
+{
+    public Sprite sprite;
+}
+
+// A widget a user can operate; the host checks interactable before it acts.
+public class Selectable : MonoBehaviour
+{
+    public bool interactable = true;
+}
+
+public class Button : Selectable
+{
+    public UnityEvent onClick = new();
+}
+
+// value stays within minValue..maxValue; onValueChanged fires only on a change, also one by a new bound.
+public class Slider : Selectable
+{
+    public UnityEvent<float> onValueChanged = new();
+    private float minimum, maximum = 1f, current;
+
+    public float minValue { get => minimum; set { minimum = value; Set(current); } }
+    public float maxValue { get => maximum; set { maximum = value; Set(current); } }
+    public float value { get => current; set => Set(value); }
+
+    private void Set(float input)
     {
-        public Color color = Color.white;
-    }
-
-    public class Text : Graphic
-    {
-        public string text = "";
-    }
-
-    public class Image : Graphic
-    {
-        public Sprite sprite;
-    }
-
-    /// <summary>
-    /// Base of the widgets a user can operate. The host checks interactable before it acts.
-    /// </summary>
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent
+        float next = Mathf.Clamp(input, minimum, maximum);
+        if (next != current)
         {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
-
-    /// <summary>
-    /// The value stays within minValue..maxValue (whole when wholeNumbers); onValueChanged fires
-    /// only when the value really changes, also when a new bound moves it.
-    /// </summary>
-    public class Slider : Selectable
-    {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        public SliderEvent onValueChanged = new SliderEvent();
-
-        private float minimum = 0f;
-        private float maximum = 1f;
-        private bool whole;
-        private float current;
-
-        public float minValue
-        {
-            get { return minimum; }
-            set { minimum = value; Set(current); }
-        }
-
-        public float maxValue
-        {
-            get { return maximum; }
-            set { maximum = value; Set(current); }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return whole; }
-            set { whole = value; Set(current); }
-        }
-
-        public float value
-        {
-            get { return current; }
-            set { Set(value); }
-        }
-
-        private void Set(float input)
-        {
-            float next = Mathf.Clamp(input, minimum, maximum);
-            if (whole)
-            {
-                next = Mathf.Round(next);
-            }
-            if (next == current)
-            {
-                return;
-            }
             current = next;
             onValueChanged.Invoke(current);
         }
     }
+}
 
-    public class Toggle : Selectable
+public class Toggle : Selectable
+{
+    public UnityEvent<bool> onValueChanged = new();
+    private bool on;
+
+    public bool isOn
     {
-        public class ToggleEvent : UnityEvent<bool>
+        get => on;
+        set
         {
-        }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        private bool on;
-
-        public bool isOn
-        {
-            get { return on; }
-            set
+            if (value != on)
             {
-                if (value == on)
-                {
-                    return;
-                }
                 on = value;
                 onValueChanged.Invoke(on);
             }
         }
     }
+}
 
-    /// <summary>
-    /// The value is an index into options, kept within the list (0 when it is empty);
-    /// onValueChanged fires only when the index changes.
-    /// </summary>
-    public class Dropdown : Selectable
+// value indexes options, kept within the list (0 if empty); onValueChanged fires only on a change.
+public class Dropdown : Selectable
+{
+    public class OptionData
     {
-        public class OptionData
+        public string text;
+    }
+
+    public List<OptionData> options = new();
+    public UnityEvent<int> onValueChanged = new();
+    private int current;
+
+    public int value
+    {
+        get => current;
+        set
         {
-            public string text;
-
-            public OptionData()
+            int next = Math.Clamp(value, 0, Math.Max(0, options.Count - 1));
+            if (next != current)
             {
-            }
-
-            public OptionData(string text)
-            {
-                this.text = text;
-            }
-        }
-
-        public class DropdownEvent : UnityEvent<int>
-        {
-        }
-
-        public List<OptionData> options = new List<OptionData>();
-        public DropdownEvent onValueChanged = new DropdownEvent();
-
-        private int current;
-
-        public int value
-        {
-            get { return current; }
-            set
-            {
-                int next = Mathf.Clamp(value, 0, Mathf.Max(0, options.Count - 1));
-                if (next == current)
-                {
-                    return;
-                }
                 current = next;
                 onValueChanged.Invoke(current);
             }
         }
     }
+}
 
-    /// <summary>
-    /// Places the children of its object. The host's frame loop calls, for each active layout group,
-    /// CalculateLayoutInputHorizontal, CalculateLayoutInputVertical, SetLayoutHorizontal, SetLayoutVertical.
-    /// </summary>
-    public abstract class LayoutGroup : MonoBehaviour
+// Places its object's children; each frame the host runs the four layout methods of every active group in order.
+public abstract class LayoutGroup : MonoBehaviour
+{
+    protected List<RectTransform> rectChildren = new();
+
+    // rectChildren: the active children, in order, that have a RectTransform.
+    public virtual void CalculateLayoutInputHorizontal()
     {
-        protected List<RectTransform> rectChildren = new List<RectTransform>();
+        rectChildren.Clear();
+        rectChildren.AddRange(transform.children.Where(c => c.gameObject.activeInHierarchy).Select(c => c.GetComponent<RectTransform>()).Where(r => r != null));
+    }
 
-        /// <summary>
-        /// Rebuilds rectChildren: the active children, in order, that carry a RectTransform.
-        /// </summary>
-        public virtual void CalculateLayoutInputHorizontal()
+    public abstract void CalculateLayoutInputVertical();
+    public abstract void SetLayoutHorizontal();
+    public abstract void SetLayoutVertical();
+
+    // Sets the child's position and size along one axis (0 = x, 1 = y).
+    protected void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
+    {
+        if (axis == 0)
         {
-            rectChildren.Clear();
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                GameObject child = transform.GetChild(i).gameObject;
-                if (!child.activeInHierarchy)
-                {
-                    continue;
-                }
-                RectTransform rect = child.GetComponent<RectTransform>();
-                if (rect != null)
-                {
-                    rectChildren.Add(rect);
-                }
-            }
+            rect.anchoredPosition.x = pos;
+            rect.sizeDelta.x = size;
         }
-
-        public abstract void CalculateLayoutInputVertical();
-
-        public abstract void SetLayoutHorizontal();
-
-        public abstract void SetLayoutVertical();
-
-        /// <summary>
-        /// Sets the child's position and size along one axis (0 = x, 1 = y).
-        /// </summary>
-        protected void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
+        else
         {
-            Vector2 position = rect.anchoredPosition;
-            Vector2 extent = rect.sizeDelta;
-            if (axis == 0)
-            {
-                position.x = pos;
-                extent.x = size;
-            }
-            else
-            {
-                position.y = pos;
-                extent.y = size;
-            }
-            rect.anchoredPosition = position;
-            rect.sizeDelta = extent;
+            rect.anchoredPosition.y = pos;
+            rect.sizeDelta.y = size;
         }
     }
 }

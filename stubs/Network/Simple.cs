@@ -2,109 +2,74 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Photon.Pun.Simple
+namespace Photon.Pun.Simple;
+
+public static class TickEngineSettings
 {
-    public static class TickEngineSettings
+    public static int sendEveryXTick = 3; // fixed steps per net tick
+}
+
+public interface IOnPostSimulate
+{
+    void OnPostSimulate(int frameId, int subFrameId, bool isNetTick);
+}
+
+/// <summary>Each fixed step the live registered objects get OnPostSimulate(net ticks so far, step in the tick, last step?).</summary>
+public static class NetMasterCallbacks
+{
+    private static readonly List<IOnPostSimulate> targets = new List<IOnPostSimulate>();
+    private static readonly List<(object obj, bool register)> delayed = new List<(object, bool)>();
+    private static int frameId, subFrameId;
+
+    static NetMasterCallbacks()
     {
-        /// <summary>Fixed steps per net tick.</summary>
-        public static int sendEveryXTick = 3;
+        Host.FixedStepped += FixedStep;
+        Host.Resetting += () =>
+        {
+            targets.Clear();
+            delayed.Clear();
+            frameId = subFrameId = 0;
+        };
     }
 
-    public interface IOnPostSimulate
+    /// <summary>A delayed change applies before the next step.</summary>
+    public static void RegisterCallbackInterfaces(object obj, bool register = true, bool delay = false)
     {
-        void OnPostSimulate(int frameId, int subFrameId, bool isNetTick);
-    }
-
-    /// <summary>
-    /// After each fixed step the registered IOnPostSimulate objects that are still alive get
-    /// OnPostSimulate: subFrameId is the step within the tick (0, 1, 2 …), isNetTick is true on
-    /// the tick's last step, frameId counts the net ticks (from 0, since the first registration
-    /// or the last reset).
-    /// </summary>
-    public static class NetMasterCallbacks
-    {
-        private static readonly List<IOnPostSimulate> postSimulate = new List<IOnPostSimulate>();
-        private static readonly List<KeyValuePair<object, bool>> delayed = new List<KeyValuePair<object, bool>>();
-        private static int frameId;
-        private static int subFrameId;
-
-        static NetMasterCallbacks()
+        if (delay)
         {
-            Host.FixedStepped += FixedStep;
-            Host.Resetting += Reset;
+            delayed.Add((obj, register));
         }
-
-        /// <summary>Registers or unregisters obj's callback interfaces; delayed changes apply before the next step.</summary>
-        public static void RegisterCallbackInterfaces(object obj, bool register = true, bool delay = false)
+        else if (obj is IOnPostSimulate target)
         {
-            if (delay)
-            {
-                delayed.Add(new KeyValuePair<object, bool>(obj, register));
-            }
-            else
-            {
-                Apply(obj, register);
-            }
-        }
-
-        private static void Apply(object obj, bool register)
-        {
-            IOnPostSimulate target = obj as IOnPostSimulate;
-            if (target == null)
-            {
-                return;
-            }
-            postSimulate.Remove(target);
+            targets.Remove(target);
             if (register)
             {
-                postSimulate.Add(target);
+                targets.Add(target);
             }
         }
+    }
 
-        private static void FixedStep()
+    private static void FixedStep()
+    {
+        foreach ((object obj, bool register) in delayed)
         {
-            foreach (KeyValuePair<object, bool> change in delayed)
+            RegisterCallbackInterfaces(obj, register);
+        }
+        delayed.Clear();
+        int frame = frameId, sub = subFrameId;
+        bool isNetTick = sub >= TickEngineSettings.sendEveryXTick - 1;
+        frameId += isNetTick ? 1 : 0;
+        subFrameId = isNetTick ? 0 : sub + 1;
+        foreach (IOnPostSimulate target in targets.ToArray())
+        {
+            if (target is Object o && o == null)
             {
-                Apply(change.Key, change.Value);
-            }
-            delayed.Clear();
-            int sub = subFrameId;
-            int frame = frameId;
-            bool isNetTick = sub >= TickEngineSettings.sendEveryXTick - 1;
-            if (isNetTick)
-            {
-                frameId++;
-                subFrameId = 0;
+                targets.Remove(target);
             }
             else
             {
-                subFrameId++;
+                PhotonNetwork.Try(() => target.OnPostSimulate(frame, sub, isNetTick));
             }
-            foreach (IOnPostSimulate target in postSimulate.ToArray())
-            {
-                UnityEngine.Object unityObject = target as UnityEngine.Object;
-                if (unityObject is object && unityObject == null)
-                {
-                    postSimulate.Remove(target);
-                    continue;
-                }
-                try
-                {
-                    target.OnPostSimulate(frame, sub, isNetTick);
-                }
-                catch (System.Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-        }
-
-        private static void Reset()
-        {
-            postSimulate.Clear();
-            delayed.Clear();
-            frameId = 0;
-            subFrameId = 0;
         }
     }
 }

@@ -1,357 +1,181 @@
-// Stand-in for Unity's physics (not the real UnityEngine): the per-frame work (triggers, particle hits, rigidbody steps) over axis-aligned boxes; no rotation, no friction or bounce, no continuous contacts beyond a first touch.
+// Stand-in for Unity's physics (not the real UnityEngine): the per-frame work (rigidbody steps, triggers, particle hits) over axis-aligned boxes; no rotation, friction, bounce or contacts beyond a first touch.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// Hooks the physics into the host's frame: rigidbodies move on FixedStepped, trigger messages
-    /// and due particle hits go out on AfterUpdate, pending state is dropped on Resetting.
-    /// </summary>
+    // Rigidbodies move on FixedStepped; trigger messages and due particle hits go out on AfterUpdate.
     internal static class PhysicsWorld
     {
         // Trigger pairs that overlapped at the last AfterUpdate.
-        private static HashSet<Pair> triggerPairs = new HashSet<Pair>();
-        // Particles in flight.
-        private static readonly List<Particle> particles = new List<Particle>();
-        // Solid colliders each rigidbody is resting against (OnCollisionEnter went out once).
-        private static readonly Dictionary<Rigidbody, HashSet<Collider>> touching = new Dictionary<Rigidbody, HashSet<Collider>>();
-
-        static PhysicsWorld()
-        {
-            Host.FixedStepped += StepBodies;
-            Host.AfterUpdate += AfterUpdate;
-            Host.Resetting += Clear;
-        }
+        private static HashSet<(Collider a, Collider b)> triggerPairs = new();
+        private static readonly List<(ParticleSystem system, GameObject target, float due, int frame)> particles = new();
+        // Solid colliders each rigidbody rests against (OnCollisionEnter went out once).
+        private static readonly ConditionalWeakTable<Rigidbody, HashSet<Collider>> touching = new();
 
 #pragma warning disable CA2255
         [ModuleInitializer]
-#pragma warning restore CA2255
-        internal static void Touch()
+        internal static void Init()
         {
-            // Running this runs the static constructor once.
-        }
-
-        private static void Clear()
-        {
-            triggerPairs.Clear();
-            particles.Clear();
-            touching.Clear();
-        }
-
-        /// <summary>Every collider that exists now: enabled, on an active scene object.</summary>
-        internal static List<Collider> Colliders()
-        {
-            List<Collider> list = new List<Collider>();
-            foreach (GameObject go in Host.SceneObjects())
+            Host.FixedStepped += StepBodies;
+            Host.AfterUpdate += () =>
             {
-                if (go == null || !go.activeInHierarchy || go.IsTemplate)
-                {
-                    continue;
-                }
-                foreach (Component c in go.components)
-                {
-                    if (c is Collider col && col.Exists)
-                    {
-                        list.Add(col);
-                    }
-                }
-            }
-            return list;
+                UpdateTriggers();
+                DeliverParticles();
+            };
+            Host.Resetting += () =>
+            {
+                triggerPairs.Clear();
+                particles.Clear();
+                touching.Clear();
+            };
         }
 
-        internal static bool SameRoot(Component a, Component b)
+        // The colliders that exist now (enabled, on an active scene object) and that keep accepts.
+        internal static List<Collider> Colliders(Func<Collider, bool> keep) =>
+            Host.SceneObjects().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Exists && keep(c)).ToList();
+
+        // Colliders under the same top-level object never touch.
+        internal static bool SameRoot(Component a, Component b) => ReferenceEquals(a.transform.root, b.transform.root);
+
+        internal static bool Solid(Collider c, Component self) => !c.isTrigger && !SameRoot(c, self);
+
+        // Nearest hit along a unit ray in the mask; a ray never hits a box it starts in.
+        internal static bool Cast(Vector3 o, Vector3 d, float max, int mask, Func<Collider, bool> keep, out RaycastHit hit)
         {
-            return ReferenceEquals(a.transform.root, b.transform.root);
+            var cols = Colliders(c => LayerMask.Contains(mask, c.gameObject.layer) && keep(c) && !c.WorldBox().Holds(o));
+            return Nearest(cols, o, d, max, 0f, Vector3.zero, out hit);
         }
 
-        /// <summary>Nearest hit along a normalized ray; skips colliders under skipRoot's root and those holding the origin.</summary>
-        internal static bool Cast(Vector3 origin, Vector3 dir, float maxDistance, int layerMask, Component skipRoot, out RaycastHit hit)
+        // The box (grown by grow) that the ray o + t d enters first with minT <= t <= max, and the outward normal there.
+        // Slab test: along an axis the ray does not move on, it must lie strictly between the faces.
+        private static bool Nearest(List<Collider> cols, Vector3 o, Vector3 d, float max, float minT, Vector3 grow, out RaycastHit hit)
         {
             hit = new RaycastHit();
-            bool found = false;
             float best = float.PositiveInfinity;
-            foreach (Collider c in Colliders())
-            {
-                if (!LayerMask.Contains(layerMask, c.gameObject.layer) || (skipRoot != null && SameRoot(c, skipRoot)))
-                {
-                    continue;
-                }
-                Bounds box = c.WorldBox();
-                if (box.ContainsOrTouches(origin))
-                {
-                    continue;
-                }
-                if (RayBox(origin, dir, box, out float t, out Vector3 normal) && t >= 0f && t <= maxDistance && t < best)
-                {
-                    best = t;
-                    found = true;
-                    hit = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c };
-                }
-            }
-            return found;
-        }
-
-        /// <summary>
-        /// Slab test: the distance along dir at which the ray enters the box, and the outward normal
-        /// of the face it enters through. On an axis the ray does not move along, it must lie strictly
-        /// between the faces. tNear may be negative when the origin is inside.
-        /// </summary>
-        internal static bool RayBox(Vector3 o, Vector3 d, Bounds box, out float tNear, out Vector3 normal)
-        {
-            tNear = float.NegativeInfinity;
-            normal = Vector3.zero;
-            float tFar = float.PositiveInfinity;
-            int axis = -1;
-            float sign = 0f;
-            Vector3 lo = box.min, hi = box.max;
-            for (int i = 0; i < 3; i++)
-            {
-                float oi = Get(o, i), di = Get(d, i), mn = Get(lo, i), mx = Get(hi, i);
-                if (Math.Abs(di) < 1e-9f)
-                {
-                    if (oi <= mn || oi >= mx)
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (mn - oi) / di;
-                float t2 = (mx - oi) / di;
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                }
-                if (t1 > tNear)
-                {
-                    tNear = t1;
-                    axis = i;
-                    sign = di > 0f ? -1f : 1f;
-                }
-                tFar = Math.Min(tFar, t2);
-            }
-            if (axis < 0 || tNear > tFar || tFar < 0f)
-            {
-                return false;
-            }
-            normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
-            return true;
-        }
-
-        internal static float Get(Vector3 v, int i)
-        {
-            return i == 0 ? v.x : i == 1 ? v.y : v.z;
-        }
-
-        // ---- Triggers ----
-
-        // A trigger pair needs a moving side, as in Unity: a CharacterController or a Rigidbody on the collider's object or above.
-        private static bool HasBody(Collider c)
-        {
-            if (c is CharacterController)
-            {
-                return true;
-            }
-            for (Transform t = c.transform; t != null; t = t.parent)
-            {
-                if (t.gameObject.GetComponent<Rigidbody>() != null)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        private static void AfterUpdate()
-        {
-            UpdateTriggers();
-            DeliverParticles();
-        }
-
-        private static void UpdateTriggers()
-        {
-            List<Collider> cols = Colliders();
-            List<Bounds> boxes = new List<Bounds>();
-            List<bool> bodies = new List<bool>();
             foreach (Collider c in cols)
             {
-                boxes.Add(c.WorldBox());
-                bodies.Add(HasBody(c));
+                Bounds b = c.WorldBox();
+                Vector3 lo = b.center - (b.extents + grow), hi = b.center + (b.extents + grow), n = Vector3.zero;
+                float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
+                bool miss = false;
+                for (int i = 0; i < 3 && !miss; i++)
+                {
+                    float oi = Get(o, i), di = Get(d, i), mn = Get(lo, i), mx = Get(hi, i);
+                    if (Math.Abs(di) < 1e-9f)
+                    {
+                        miss = oi <= mn || oi >= mx;
+                        continue;
+                    }
+                    float t1 = (mn - oi) / di, t2 = (mx - oi) / di;
+                    if (t1 > t2)
+                    {
+                        (t1, t2) = (t2, t1);
+                    }
+                    if (t1 > tNear)
+                    {
+                        tNear = t1;
+                        float s = di > 0f ? -1f : 1f;
+                        n = new Vector3(i == 0 ? s : 0f, i == 1 ? s : 0f, i == 2 ? s : 0f);
+                    }
+                    tFar = Math.Min(tFar, t2);
+                }
+                if (!miss && n.sqrMagnitude > 0f && !(tNear > tFar || tFar < 0f) && tNear >= minT && tNear <= max && tNear < best)
+                {
+                    best = tNear;
+                    hit = new RaycastHit { point = o + d * tNear, normal = n, distance = tNear, collider = c };
+                }
             }
-            HashSet<Pair> now = new HashSet<Pair>();
+            return best < float.PositiveInfinity;
+        }
+
+        private static float Get(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+
+        // A trigger pair: one side a trigger, one side moves (a CharacterController or a Rigidbody), boxes overlap.
+        private static void UpdateTriggers()
+        {
+            List<Collider> cols = Colliders(c => true);
+            List<Bounds> boxes = cols.ConvertAll(c => c.WorldBox());
+            List<bool> moves = cols.ConvertAll(c => c is CharacterController || c.GetComponentInParent<Rigidbody>() != null);
+            HashSet<(Collider a, Collider b)> now = new();
             for (int i = 0; i < cols.Count; i++)
             {
                 for (int j = i + 1; j < cols.Count; j++)
                 {
-                    if ((cols[i].isTrigger || cols[j].isTrigger) && (bodies[i] || bodies[j])
-                        && !SameRoot(cols[i], cols[j]) && boxes[i].Overlaps(boxes[j]))
+                    if ((cols[i].isTrigger || cols[j].isTrigger) && (moves[i] || moves[j]) && !SameRoot(cols[i], cols[j]) && boxes[i].Overlaps(boxes[j]))
                     {
-                        now.Add(new Pair(cols[i], cols[j]));
+                        now.Add((cols[i], cols[j]));
                     }
                 }
             }
-            List<(Pair pair, string message)> sends = new List<(Pair, string)>();
-            foreach (Pair p in triggerPairs)
-            {
-                if (!now.Contains(p))
-                {
-                    sends.Add((p, "OnTriggerExit"));
-                }
-            }
-            foreach (Pair p in now)
-            {
-                sends.Add((p, triggerPairs.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter"));
-            }
+            var sends = triggerPairs.Where(p => !Has(now, p)).Select(p => (p, "OnTriggerExit"))
+                .Concat(now.Select(p => (p, Has(triggerPairs, p) ? "OnTriggerStay" : "OnTriggerEnter"))).ToList();
             triggerPairs = now;
-            foreach ((Pair p, string message) in sends)
+            foreach (((Collider a, Collider b), string message) in sends)
             {
-                Send(p.a, message, p.b);
-                Send(p.b, message, p.a);
+                Send(a, message, b);
+                Send(b, message, a);
             }
         }
 
-        private static void Send(Collider self, string message, Collider other)
+        // A pair is the same either way round.
+        private static bool Has(HashSet<(Collider a, Collider b)> set, (Collider a, Collider b) p) => set.Contains(p) || set.Contains((p.b, p.a));
+
+        private static void Send(Component self, string message, object arg)
         {
-            if (self is null || self.gameObject == null)
+            if (self.gameObject != null)
             {
-                return;
-            }
-            self.gameObject.SendMessageToBehaviours(message, other);
-        }
-
-        private readonly struct Pair : IEquatable<Pair>
-        {
-            public readonly Collider a, b;
-
-            public Pair(Collider a, Collider b)
-            {
-                this.a = a;
-                this.b = b;
-            }
-
-            public bool Equals(Pair o)
-            {
-                return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
-            }
-
-            public override bool Equals(object obj)
-            {
-                return obj is Pair p && Equals(p);
-            }
-
-            public override int GetHashCode()
-            {
-                return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
+                self.gameObject.SendMessageToBehaviours(message, arg);
             }
         }
 
-        // ---- Particles ----
-
-        private struct Particle
-        {
-            public ParticleSystem system;
-            public GameObject target;
-            public float due;
-            public int frame;
-        }
-
-        internal static void Launch(ParticleSystem system)
+        // A particle is a ray that triggers do not stop; its hit arrives after distance / startSpeed, never in the emitting frame.
+        internal static void Launch(ParticleSystem system, int count)
         {
             float speed = system.startSpeed;
-            if (speed <= 0f)
+            if (speed > 0f && Cast(system.transform.position, system.transform.forward.normalized, float.PositiveInfinity, -1, c => Solid(c, system), out RaycastHit hit))
             {
-                return;
-            }
-            Vector3 dir = system.transform.forward.normalized;
-            if (Cast(system.transform.position, dir, float.PositiveInfinity, -1, system, out RaycastHit hit))
-            {
-                particles.Add(new Particle { system = system, target = hit.collider.gameObject, due = Time.time + hit.distance / speed, frame = Time.frameCount });
+                for (int i = 0; i < count; i++)
+                {
+                    particles.Add((system, hit.collider.gameObject, Time.time + hit.distance / speed, Time.frameCount));
+                }
             }
         }
 
         private static void DeliverParticles()
         {
-            List<Particle> due = new List<Particle>();
-            for (int i = particles.Count - 1; i >= 0; i--)
+            var due = particles.FindAll(p => Time.time >= p.due && Time.frameCount > p.frame);
+            particles.RemoveAll(due.Contains);
+            // A particle dies with its system (destroyed or switched off) and hits nothing that is gone.
+            foreach (var p in due.Where(p => p.system != null && p.system.gameObject.activeInHierarchy && p.target != null))
             {
-                Particle p = particles[i];
-                if (Time.time >= p.due && Time.frameCount > p.frame)
-                {
-                    due.Insert(0, p);
-                    particles.RemoveAt(i);
-                }
-            }
-            foreach (Particle p in due)
-            {
-                // A particle dies with its system (destroyed or switched off) and hits nothing that is gone.
-                if (p.system != null && p.system.gameObject != null && p.system.gameObject.activeInHierarchy && p.target != null)
-                {
-                    p.system.gameObject.SendMessageToBehaviours("OnParticleCollision", p.target);
-                }
+                Send(p.system, "OnParticleCollision", p.target);
             }
         }
-
-        // ---- Rigidbodies ----
 
         private static void StepBodies()
         {
-            List<Rigidbody> bodies = new List<Rigidbody>();
-            foreach (Rigidbody gone in new List<Rigidbody>(touching.Keys))
+            var bodies = Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList();
+            // One body's OnCollisionEnter may destroy or hide another.
+            foreach (Rigidbody rb in bodies.Where(rb => rb != null && rb.gameObject.activeInHierarchy))
             {
-                if (gone == null)
-                {
-                    touching.Remove(gone);
-                }
-            }
-            foreach (GameObject go in Host.SceneObjects())
-            {
-                if (go != null && go.activeInHierarchy && !go.IsTemplate)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is Rigidbody rb && rb != null)
-                        {
-                            bodies.Add(rb);
-                        }
-                    }
-                }
-            }
-            foreach (Rigidbody rb in bodies)
-            {
-                if (rb != null && rb.gameObject.activeInHierarchy)
-                {
-                    Step(rb, Time.fixedDeltaTime);
-                }
+                Step(rb, Time.fixedDeltaTime);
             }
         }
 
+        // The box of the body's own collider when enabled, else its position.
         private static Bounds BodyBox(Rigidbody rb)
         {
-            Collider own = rb.gameObject.GetComponent<Collider>();
-            if (own != null && own.enabled)
-            {
-                return own.WorldBox();
-            }
-            return new Bounds(rb.transform.position, Vector3.zero);
+            Collider own = rb.GetComponent<Collider>();
+            return own != null && own.enabled ? own.WorldBox() : new Bounds(rb.transform.position, Vector3.zero);
         }
 
         private static void Step(Rigidbody rb, float dt)
         {
-            if (!touching.TryGetValue(rb, out HashSet<Collider> resting))
-            {
-                resting = new HashSet<Collider>();
-                touching[rb] = resting;
-            }
-            List<Collider> solids = new List<Collider>();
-            foreach (Collider c in Colliders())
-            {
-                if (!c.isTrigger && !SameRoot(c, rb))
-                {
-                    solids.Add(c);
-                }
-            }
-
+            HashSet<Collider> resting = touching.GetValue(rb, _ => new(ReferenceEqualityComparer.Instance));
+            List<Collider> solids = Colliders(c => Solid(c, rb));
             Vector3 motion = rb.velocity * dt;
             if (rb.useGravity)
             {
@@ -360,49 +184,28 @@ namespace UnityEngine
             float length = motion.magnitude;
             if (length > 1e-9f)
             {
-                // Sweep the body's box: its center as a ray against each solid box grown by the body's half size.
+                // Sweep against tunnelling: the center against boxes grown by the body's half size; a little below 0 is
+                // touching, deeper means it started inside.
                 Bounds body = BodyBox(rb);
                 Vector3 dir = motion * (1f / length);
-                float best = float.PositiveInfinity;
-                Collider hitCollider = null;
-                Vector3 hitNormal = Vector3.zero;
-                foreach (Collider c in solids)
-                {
-                    Bounds box = c.WorldBox();
-                    Bounds grown = new Bounds(box.center, (box.extents + body.extents) * 2f);
-                    // Slightly negative entry counts as touching; deeper means it started inside.
-                    if (RayBox(body.center, dir, grown, out float t, out Vector3 normal) && t >= -1e-4f && t <= length && t < best)
-                    {
-                        best = t;
-                        hitCollider = c;
-                        hitNormal = normal;
-                    }
-                }
-                if (hitCollider == null)
+                if (!Nearest(solids, body.center, dir, length, -1e-4f, body.extents, out RaycastHit hit))
                 {
                     rb.transform.position = rb.transform.position + motion;
                 }
                 else
                 {
-                    float t = Math.Max(0f, best);
-                    rb.transform.position = rb.transform.position + dir * t;
+                    rb.transform.position = rb.transform.position + dir * Math.Max(0f, hit.distance);
                     rb.velocity = Vector3.zero;
-                    if (!resting.Contains(hitCollider))
+                    if (resting.Add(hit.collider))
                     {
-                        resting.Add(hitCollider);
-                        Bounds at = BodyBox(rb);
-                        Bounds box = hitCollider.WorldBox();
-                        Vector3 lo = box.min, hi = box.max;
-                        Vector3 point = new Vector3(
-                            hitNormal.x != 0f ? (hitNormal.x > 0f ? hi.x : lo.x) : Math.Clamp(at.center.x, lo.x, hi.x),
-                            hitNormal.y != 0f ? (hitNormal.y > 0f ? hi.y : lo.y) : Math.Clamp(at.center.y, lo.y, hi.y),
-                            hitNormal.z != 0f ? (hitNormal.z > 0f ? hi.z : lo.z) : Math.Clamp(at.center.z, lo.z, hi.z));
-                        Collision collision = new Collision(hitCollider, new ContactPoint[] { new ContactPoint(point, hitNormal) });
-                        rb.gameObject.SendMessageToBehaviours("OnCollisionEnter", collision);
+                        // The contact point: on the face hit, nearest the body's center.
+                        Bounds box = hit.collider.WorldBox();
+                        Vector3 lo = box.min, hi = box.max, n = hit.normal, c = box.Closest(BodyBox(rb).center);
+                        Vector3 point = new Vector3(n.x > 0f ? hi.x : n.x < 0f ? lo.x : c.x, n.y > 0f ? hi.y : n.y < 0f ? lo.y : c.y, n.z > 0f ? hi.z : n.z < 0f ? lo.z : c.z);
+                        Send(rb, "OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { point = point, normal = n } } });
                     }
                 }
             }
-
             // Forget what the body no longer touches, so touching it again sends OnCollisionEnter again.
             Bounds now = BodyBox(rb);
             Bounds near = new Bounds(now.center, (now.extents + new Vector3(1e-3f, 1e-3f, 1e-3f)) * 2f);
