@@ -26,9 +26,8 @@ public class SetTeam : MonoBehaviourPunCallbacks
             }
         }
         customProperties = new Hashtable();
-        customProperties.Add("AvailableTeam",0);
-        // The list goes into the local room table, while SetCustomProperties sends the
-        // AvailableTeam = 0 entry.
+        customProperties.Add("AvailableTeam",available);
+        // The list goes into the local room table, and SetCustomProperties sends it too.
         PhotonNetwork.CurrentRoom.CustomProperties["AvailableTeam"] = available;
         PhotonNetwork.CurrentRoom.SetCustomProperties(customProperties);
     }
