@@ -61,9 +61,9 @@ public class PlayerDeath : MonoBehaviourPunCallbacks
     // Update is called once per frame
     void Update()
     {
-        // Runs the death setup once, on the first frame PlayerDead is true; first is never reset
-        // here, so later deaths do not repeat it.
-        if (playerDead && first == true)
+        // Runs the death setup once, for the own player only, on the first frame PlayerDead is
+        // true; first is never reset here, so later deaths do not repeat it.
+        if (playerDead && first == true && photonView.IsMine)
         {
             PlayerIsDead();
             first = false;
@@ -120,10 +120,10 @@ public class PlayerDeath : MonoBehaviourPunCallbacks
     public void AddDeathPlayer(int teamnr)
     {
         // Team 1 goes into defendingDead, team 2 into attackingDead; any other number is ignored.
-        if(teamnr == 1){ // added myself to list of dead att/def players
-            roundManager.defendingDead.Add(PhotonNetwork.LocalPlayer.ActorNumber);//add player with ID (like master) to list
+        if(teamnr == 1){ // adds the dead player, the owner of this view, to the list of dead att/def players
+            roundManager.defendingDead.Add(photonView.OwnerActorNr);
         } else if(teamnr == 2){
-            roundManager.attackingDead.Add(PhotonNetwork.LocalPlayer.ActorNumber);//add player with ID (like master) to list
+            roundManager.attackingDead.Add(photonView.OwnerActorNr);
         }
     }
 

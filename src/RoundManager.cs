@@ -109,7 +109,7 @@ public class RoundManager : MonoBehaviourPunCallbacks
             secondsGC -= 1;
             string zero分 = "";
             string zero秒 = "";
-            if(secondsGC == 0)
+            if(secondsGC < 0)
             {
                 secondsGC = 59;
                 minutesGC -= 1;
@@ -149,7 +149,7 @@ public class RoundManager : MonoBehaviourPunCallbacks
             secondsBC -= 1;
             string zeroBC分 = "";
             string zeroBC秒 = "";
-            if(secondsBC == 0)
+            if(secondsBC < 0)
             {
                 secondsBC = 59;
                 minutesBC -= 1;

@@ -53,6 +53,8 @@ public class SelectWeapon : MonoBehaviourPunCallbacks
 
     public void OnClickBackButton()
     {
+        // The choice is dropped, so a class changed on the previous screen gets its own default.
+        primaryWeapon = null;
         gameObject.SetActive(false);
         chooseMenuCanvas.SetActive(true);
     }
@@ -62,6 +64,11 @@ public class SelectWeapon : MonoBehaviourPunCallbacks
         //set up weapons and gamestate "playable"
 
         gameObject.SetActive(false);
+
+        if (primaryWeapon == null)
+        {
+            Start();
+        }
 
         PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["PrimaryWeapon"] = primaryWeapon;
 
