@@ -319,6 +319,7 @@ public static class GameScene
         Set(aoe, "damageTickRate", 1f);
         Set(aoe, "damage", 10f);
         Set(aoe, "activeTime", 5f);
+        Set(aoe, "slow", true);
         holder.Abilitys = new List<Ability> { heal, damage, aoe };
 
         MeeleWeapon spear = Weapon<MeeleWeapon>("Shieldspear", 20);

@@ -22,7 +22,7 @@ public class Bomb : MonoBehaviour
     void Start()
     {
         MainWeapon = weapons.GetComponent<WeaponSlot>();
-        SecundaryWeapon = weapons.GetComponent<WeaponSlot>();
+        SecundaryWeapon = MainWeapon.weapon_2;
 
         bomb = GameObject.FindGameObjectWithTag("Bomb");
     }
@@ -47,16 +47,6 @@ public class Bomb : MonoBehaviour
                 SecundaryWeapon.enabled = false;
 
                 StartCoroutine(plant());
-            }
-
-            if (GameController.instance.planted && MainWeapon != null && SecundaryWeapon != null)
-            {
-
-                holder.AbleToMove = true;
-
-                MainWeapon.enabled = true;
-                SecundaryWeapon.enabled = true;
-
             }
         }
     }
@@ -89,6 +79,11 @@ public class Bomb : MonoBehaviour
         moveBombUpRPC();
         GameController.instance.planted = true;
         holder.hasBomb = false;
+
+        holder.AbleToMove = true;
+
+        MainWeapon.enabled = true;
+        SecundaryWeapon.enabled = true;
 
     }
 

@@ -33,7 +33,7 @@ public class BombDefuse : AInteractables
                 second.enabled = false;
                 interact();
             }
-            else
+            else if (TimeOnUse > 0.0f)
             {
                 TimeOnUse = 0.0f;
                 playerMovement.AbleToMove = true;

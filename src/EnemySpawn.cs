@@ -18,7 +18,7 @@ public class EnemySpawn : MonoBehaviour
         timeSinceDeath = new float[numberOfEnemys];
         if (tf.childCount != 0)
         {
-            if (tf.childCount > numberOfEnemys)
+            if (tf.childCount >= numberOfEnemys)
             {
                 for (int i = 0; i < numberOfEnemys; i++)
                 {

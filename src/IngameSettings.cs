@@ -17,9 +17,10 @@ public class IngameSettings : MonoBehaviour
 
     void Update()
     {
-        playerMovement = FindObjectOfType<PlayerMovement>();
-        cameraControle = FindObjectOfType<CameraControle>();
-        weaponSlot = FindObjectOfType<WeaponSlot>();
+        // The own player's, not the first found: other players' copies have them too.
+        playerMovement = System.Array.Find(FindObjectsOfType<PlayerMovement>(), p => p.photonView.IsMine);
+        cameraControle = System.Array.Find(FindObjectsOfType<CameraControle>(), c => c.photonView.IsMine);
+        weaponSlot = System.Array.Find(FindObjectsOfType<WeaponSlot>(), w => w.photonView.IsMine);
 
         if (Input.GetKeyDown(openCloseMenu) && GameController.instance.gameState == GameController.GameState.Round)
         {

@@ -18,9 +18,16 @@ public class MeeleDetect : MonoBehaviour
     private float attackDuration = 1f;
     private bool firstObjectHit = true;
     private float dmg;
+    private Vector3 center, size;   //the box before an attack grows it
 
     public float AttackDuration { set => attackDuration = value; }
     public float Dmg { set => dmg = value; }
+
+    private void Start()
+    {
+        center = boxCollider.center;
+        size = boxCollider.size;
+    }
 
     private void Update()
     {
@@ -62,6 +69,8 @@ public class MeeleDetect : MonoBehaviour
     {
         yield return new WaitForSeconds(attackDuration);
         boxCollider.enabled = false;
+        boxCollider.center = center;
+        boxCollider.size = size;
         firstObjectHit = true;
         active = false;
     }

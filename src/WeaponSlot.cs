@@ -60,6 +60,10 @@ public class WeaponSlot : MonoBehaviourPunCallbacks
 
         if ((primary && Input.GetKeyDown(KeyCode.Alpha2)) || (!primary && Input.GetKeyDown(KeyCode.Alpha1)))
         {
+            // Deactivating stops a reload or burst under way; the slot must not stay locked by it.
+            reloading = false;
+            bursting = false;
+            weapon.AbleToShoot = true;
             weapon_2.gameObject.SetActive(true);
             gameObject.SetActive(false);
             return;
