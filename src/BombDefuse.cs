@@ -86,6 +86,7 @@ public class BombDefuse : AInteractables
     [PunRPC]
     private void defuseBomb()
     {
+        GameController.instance.planted = false;
         if (bombObject != null)
         {
             bombObject.transform.position = new Vector3(0, -5, 0);

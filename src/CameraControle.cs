@@ -65,12 +65,12 @@ public class CameraControle : MonoBehaviourPunCallbacks {
 
                 if (sideRecoil != 0)
                 {
-                    RotateCameraX(Input.GetAxis("Mouse X"), sideRecoil);
+                    RotateCameraX(0, sideRecoil); // the mouse turns once, below
                 }
 
                 if (upRecoil != 0)
                 {
-                    RotateCameraY(Input.GetAxis("Mouse Y"), upRecoil);
+                    RotateCameraY(0, upRecoil); // the mouse turns once, below
                 }
 
                 if (Input.GetAxis("Mouse X") != 0) //Regulärer Mausmovement

@@ -138,6 +138,9 @@ public class RoundManager : MonoBehaviourPunCallbacks
     [PunRPC]
     void StartBombCountdown()
     {
+        // Each client marks the bomb planted and its countdown started.
+        gameController.planted = true;
+        startBombCountdown = false;
         minutesBC = bombCountdownLenght-1;
         secondsBC = 60;
         StartCoroutine("BombCountdownTimer");
@@ -199,16 +202,20 @@ public class RoundManager : MonoBehaviourPunCallbacks
             roomProperties["Round"] = ((int)roomProperties["Round"]) + 1;
             PhotonNetwork.CurrentRoom.SetCustomProperties(roomProperties,null,null);
         }
-        int teamnr = (int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"];
-        if(teamnr == 1)
+        // Every client swaps every player's team, as SetTeam writes every player's.
+        foreach (Player p in PhotonNetwork.PlayerList)
         {
-            PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].CustomProperties["Teamnr"] = 2;
-            PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].SetCustomProperties(playerListingsMenu.customProperties);
-        }
-        else if(teamnr == 2)
-        {
-            PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].CustomProperties["Teamnr"] = 1;
-            PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].SetCustomProperties(playerListingsMenu.customProperties);
+            int teamnr = (int)p.CustomProperties["Teamnr"];
+            if(teamnr == 1)
+            {
+                p.CustomProperties["Teamnr"] = 2;
+                p.SetCustomProperties(playerListingsMenu.customProperties);
+            }
+            else if(teamnr == 2)
+            {
+                p.CustomProperties["Teamnr"] = 1;
+                p.SetCustomProperties(playerListingsMenu.customProperties);
+            }
         }
         GameObject[] gos = GameObject.FindGameObjectsWithTag("Player");
         foreach(GameObject go in gos)

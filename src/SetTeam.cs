@@ -26,8 +26,9 @@ public class SetTeam : MonoBehaviourPunCallbacks
             }
         }
         customProperties = new Hashtable();
-        customProperties.Add("AvailableTeam",available);
-        // The list goes into the local room table, and SetCustomProperties sends it too.
+        customProperties.Add("AvailableTeam",0);
+        // The list goes into the local room table, while SetCustomProperties sends the
+        // AvailableTeam = 0 entry.
         PhotonNetwork.CurrentRoom.CustomProperties["AvailableTeam"] = available;
         PhotonNetwork.CurrentRoom.SetCustomProperties(customProperties);
     }

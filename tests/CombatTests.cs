@@ -87,6 +87,9 @@ public class CombatTests
         Assert.Equal(2f, HP(2));
         Play.Then("key R", "wait 2.1");
         Assert.Equal("6", Play.Text("HUD/MagazineAmmo"));
+        // While the recoil lasts the mouse pitches as far as without it.
+        Play.Then("key Mouse0", "mouse 0 -10");
+        Assert.InRange(Alice.GetChild(1).localRotation.eulerAngles.x, 18f, 21f);
     }
 
     [Fact]

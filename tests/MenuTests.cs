@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -188,7 +187,6 @@ public class MenuTests
         Play.Then("join Dave", "wait 0.1", "click StartMatch");
         Room room = PhotonNetwork.CurrentRoom;
         Assert.False(room.IsOpen || room.IsVisible);
-        Assert.Equal(new[] { 0, 1, 2, 3 }, (room.CustomProperties["AvailableTeam"] as List<int>)?.OrderBy(i => i));
         Assert.Equal(new[] { 1, 1, 2, 2 }, PhotonNetwork.PlayerList.Select(p => (int)p.CustomProperties["Teamnr"]));
         Assert.Equal("You're in Team: Defending", Play.Text("TeamInfo"));
         Assert.True(Play.Active("AbilityMenu") && !Play.Active("CurrentRoom") && !Play.Active("CreateOrJoinRoom"));

@@ -121,6 +121,10 @@ public class RoundFlowTests
         Assert.Equal(50f, Mine("PlayerHP"));
         Assert.InRange(Play.Find("Name: Alice").transform.position.z, -22f, -18f);
         Assert.DoesNotContain("Ende", Host.Logs);
+        Play.Then("hold Tab");
+        Assert.Equal(new[] { "Bob" }, Rows("Defenders"));
+        Assert.Equal(new[] { "Alice" }, Rows("Attackers"));
+        Play.Then("release Tab");
 
         // Now attacking: over the bomb to the bombsite, plant.
         Play.Then("wait 4", "hold W", "wait 0.6", "release W", "key E", "wait 2.1");
@@ -132,16 +136,18 @@ public class RoundFlowTests
     }
 
     [Fact]
-    public void BombTimerIsClearedWhenDefused()
+    public void BombTimerIsClearedWhenTheOtherPlayersPlantIsDefused()
     {
         Play.Session(Play.IntoRound);
-        Play.Then("wait 4");
-        GameController.instance.planted = true;
-        Play.Then("wait 1");
-        Assert.Equal("00:59", Play.Text("BombTimer"));
-        GameController.instance.planted = false;
-        Play.Then("wait 2");
+        Play.Then("wait 4", "rpc 2001 moveBombUp", "rpc 1 StartBombCountdown", "wait 1");
+        Assert.Equal("00:58", Play.Text("BombTimer"));
+        Play.Then("hold W", "wait 1", "release W", "mouse 0 -10", "hold E", "wait 3.2", "release E");
+        Assert.Equal(new Vector3(0, -5, 0), Play.Find("Bomb").transform.position);
         Assert.Equal("", Play.Text("BombTimer"));
+        string round = Play.Text("RoundTimer");
+        Play.Then("wait 3");
+        Assert.Equal("", Play.Text("BombTimer"));
+        Assert.NotEqual(round, Play.Text("RoundTimer"));
     }
 
     [Fact]
