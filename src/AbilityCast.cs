@@ -23,8 +23,8 @@ public class AbilityCast : MonoBehaviourPunCallbacks
         // last one wins.
         for(int i = 0; i < WeaponHolder.weaponHolder.Abilitys.Count; i++)
         {
-            // Indexing by ActorNumber-1 assumes actor numbers run 1..n without gaps.
-            if((string)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].CustomProperties["Ability"] == WeaponHolder.weaponHolder.Abilitys[i].classUsing)
+            // The local player's own entry, whatever actor numbers the room has.
+            if((string)PhotonNetwork.LocalPlayer.CustomProperties["Ability"] == WeaponHolder.weaponHolder.Abilitys[i].classUsing)
             {
                 ChosenAbility = WeaponHolder.weaponHolder.Abilitys[i];
             }
@@ -35,11 +35,11 @@ public class AbilityCast : MonoBehaviourPunCallbacks
             ChosenAbility.CurrentCharges = ChosenAbility.maxCharges;
         }
     
-        // A non-AOE ability throws InvalidCastException here. A null ability casts to null without
-        // throwing.
+        // A non-AOE ability throws InvalidCastException here, and so does a null one, so both
+        // take the fallback below.
         try
         {
-            rpcAbility = (AoeAbilty)chosenAbility;
+            rpcAbility = (AoeAbilty)chosenAbility ?? throw new System.InvalidCastException();
         }
         catch(System.InvalidCastException)
         {
@@ -77,8 +77,8 @@ public class AbilityCast : MonoBehaviourPunCallbacks
                     if (Input.GetKeyDown(KeyCode.X) && chosenAbility.CurrentCharges != 0)
                     {
                         chosenAbility.cast(gameObject.GetComponent<PlayerMovement>());
-                        // For non-AOE abilities the cast throws, which is swallowed. AOE work
-                        // happens only through the RPC.
+                        // For non-AOE abilities the cast throws, which is swallowed. The AOE
+                        // sphere comes only through the RPC.
                         try
                         {
                             rpcAbility = (AoeAbilty)chosenAbility;

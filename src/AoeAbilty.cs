@@ -46,18 +46,18 @@ public class AoeAbilty : Ability
     // Ability Casting
     public override void cast(PlayerMovement playerMovement)
     {
-        
+        // Only on the caster's client, so other players' casts leave this client's charge alone.
+        CurrentCharges--;
+        TimeSinceLastUse = cooldown;
     }
 
 
     /// <summary>
-    /// Runs on every client through the RPC, so charge and timer change on each client's asset.
+    /// Runs on every client through the RPC; the charge is spent in cast, on the caster's client.
     /// </summary>
     public void castAOE(PlayerMovement playerMovement)
     {
         pM = playerMovement;
-        CurrentCharges--;
-        TimeSinceLastUse = cooldown;
 
         // Spawns at child 1's first child, facing along child 1. The velocity is that forward
         // direction times force.

@@ -16,6 +16,7 @@ public class Bomb : MonoBehaviour
     private WeaponSlot MainWeapon, SecundaryWeapon;
 
     private bool isOnSide;
+    private bool planting;   //one plant at a time
     private Vector3 plantPos;
 
     // Start is called before the first frame update
@@ -38,8 +39,9 @@ public class Bomb : MonoBehaviour
                 dropBomb();
             }
 
-            if (ableToPlant() && !GameController.instance.planted && Input.GetKeyDown(KeyCode.E))
+            if (ableToPlant() && !GameController.instance.planted && !planting && Input.GetKeyDown(KeyCode.E))
             {
+                planting = true;
 
                 holder.AbleToMove = false;
 
@@ -84,7 +86,7 @@ public class Bomb : MonoBehaviour
 
         MainWeapon.enabled = true;
         SecundaryWeapon.enabled = true;
-
+        planting = false;
     }
 
     public void dropBomb()

@@ -87,6 +87,7 @@ public class BombDefuse : AInteractables
     private void defuseBomb()
     {
         GameController.instance.planted = false;
+        bombObject = GameObject.FindGameObjectWithTag("Bomb");   //other clients' copies never looked at it
         if (bombObject != null)
         {
             bombObject.transform.position = new Vector3(0, -5, 0);

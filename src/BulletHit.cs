@@ -26,8 +26,8 @@ public class BulletHit : MonoBehaviour
         {
             int target = other.GetComponent<PhotonView>().OwnerActorNr;
             int shooter = slot.photonView.OwnerActorNr;
-            object targetTeam = PhotonNetwork.PlayerList[target - 1].CustomProperties["Teamnr"];
-            object shooterTeam = PhotonNetwork.PlayerList[shooter - 1].CustomProperties["Teamnr"];
+            object targetTeam = PhotonNetwork.CurrentRoom.GetPlayer(target).CustomProperties["Teamnr"];
+            object shooterTeam = PhotonNetwork.CurrentRoom.GetPlayer(shooter).CustomProperties["Teamnr"];
             if (weapon.heals && Equals(targetTeam, shooterTeam))
             {
                 other.GetComponent<PlayerMovement>().HealPlayerRPC(weapon.damage, target);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Photon.Pun;
@@ -26,7 +27,7 @@ public class EnvDmgScript : MonoBehaviourPunCallbacks
     public float activeTime;
 
     //Sonstige Variabeln
-    private float timeSinceLastTick;
+    private Dictionary<PlayerMovement, float> timeSinceLastTick = new Dictionary<PlayerMovement, float>();   //each player inside, with his own tick timer
     private float timeActive;
     private PlayerMovement player;
 
@@ -56,9 +57,9 @@ public class EnvDmgScript : MonoBehaviourPunCallbacks
                 {
                     Destroy(gameObject);
 
-                    if (player != null)
+                    foreach (PlayerMovement inside in timeSinceLastTick.Keys)
                     {
-                        resetMoveSpeed();
+                        inside.MoveMultiplier = 1f;
                     }
                 }
             }
@@ -70,6 +71,7 @@ public class EnvDmgScript : MonoBehaviourPunCallbacks
         player = other.gameObject.GetComponent<PlayerMovement>();
         if (player != null)
         {
+            timeSinceLastTick.TryAdd(player, 0);
             if (dmg)
             {
                 damagePlayer(other);
@@ -84,9 +86,10 @@ public class EnvDmgScript : MonoBehaviourPunCallbacks
 
     private void OnTriggerExit(Collider other)
     {
-        timeSinceLastTick = 0;
+        player = other.gameObject.GetComponent<PlayerMovement>();   //the one who leaves
         if (player != null)
         {
+            timeSinceLastTick.Remove(player);
             resetMoveSpeed();
         }
     }
@@ -94,10 +97,10 @@ public class EnvDmgScript : MonoBehaviourPunCallbacks
     private void damagePlayer(Collider collision)
     {
         //Zeit beachten zwischen den Ticks
-        timeSinceLastTick += Time.deltaTime;
-        if (timeSinceLastTick >= damageTickRate)
+        timeSinceLastTick[player] += Time.deltaTime;
+        if (timeSinceLastTick[player] >= damageTickRate)
         {
-            timeSinceLastTick = 0;
+            timeSinceLastTick[player] = 0;
             player.TakeDamageRPC(damage, collision.gameObject.GetComponent<PhotonView>().OwnerActorNr);
         }
 

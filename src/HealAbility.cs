@@ -23,13 +23,13 @@ public class HealAbility : Ability
         void heal(){
             // Heals only if the synced HP is below playerHealth. The property must be stored as a
             // float, or unboxing throws.
-            if((float)PhotonNetwork.PlayerList[playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr-1].CustomProperties["PlayerHP"] < playerMovement.playerHealth)
+            if((float)PhotonNetwork.CurrentRoom.GetPlayer(playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"] < playerMovement.playerHealth)
             {
                 playerMovement.HealPlayerRPC(amount, playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr);
             }
             else
             {
-                Debug.LogError("Player: "+PhotonNetwork.PlayerList[playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr-1].NickName+" / HP: "+PhotonNetwork.PlayerList[playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr-1].CustomProperties["PlayerHP"]);
+                Debug.LogError("Player: "+PhotonNetwork.CurrentRoom.GetPlayer(playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr).NickName+" / HP: "+PhotonNetwork.CurrentRoom.GetPlayer(playerMovement.gameObject.GetComponent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
                 // Refunds the charge and clears the timer, so a failed heal costs nothing.
                 CurrentCharges++;
                 TimeSinceLastUse = 0;

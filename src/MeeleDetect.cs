@@ -19,6 +19,7 @@ public class MeeleDetect : MonoBehaviour
     private bool firstObjectHit = true;
     private float dmg;
     private Vector3 center, size;   //the box before an attack grows it
+    private bool animating;   //one PlayMeeleAnimation for each attack
 
     public float AttackDuration { set => attackDuration = value; }
     public float Dmg { set => dmg = value; }
@@ -33,8 +34,9 @@ public class MeeleDetect : MonoBehaviour
     {
         if(GameController.instance.gameState.Equals(GameController.GameState.Round) || GameController.instance.gameState.Equals(GameController.GameState.PostRound))
         {
-            if (active)
+            if (active && !animating)
             {
+                animating = true;
                 StartCoroutine(PlayMeeleAnimation());
             }
         }
@@ -73,6 +75,7 @@ public class MeeleDetect : MonoBehaviour
         boxCollider.size = size;
         firstObjectHit = true;
         active = false;
+        animating = false;
     }
 
 }

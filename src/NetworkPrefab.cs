@@ -25,6 +25,7 @@ public class NetworkPrefab
         {
             return string.Empty;
         }
+        networkResourcesIndex += "resources/".Length;   //Resources.Load takes the path inside the folder
         return path.Substring(networkResourcesIndex, path.Length - (networkResourcesIndex + extensionLength));
     }
 }

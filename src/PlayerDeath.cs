@@ -91,7 +91,7 @@ public class PlayerDeath : MonoBehaviourPunCallbacks
         // character.
         base.photonView.RPC("RemoveDeathPlayer", RpcTarget.All);
         // Teamnr comes from PlayerListingsMenu.SetTeam: 1 is defending, 2 is attacking.
-        int playerTeamnr = (int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"];
+        int playerTeamnr = (int)PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"];
         // Sent only to the master client, which keeps the dead lists in RoundManager.
         base.photonView.RPC("AddDeathPlayer", RpcTarget.MasterClient, playerTeamnr);
 

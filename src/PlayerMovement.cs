@@ -72,7 +72,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
 
         bomb = gameObject.GetComponent<Bomb>();
 
-        if ((int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"] == 2 && photonView.IsMine)
+        if ((int)PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"] == 2 && photonView.IsMine)
         {
             GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
             transform.LookAt(tmp.transform);
@@ -107,7 +107,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
             {
                 controller.enabled = false;
                 this.transform.position = new Vector3(spawnPlayer.OldX, spawnPlayer.ySpawnOffset, spawnPlayer.OldZ);
-                if ((int)(PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"]) == 2)
+                if ((int)(PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"]) == 2)
                 {
                     GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
                     transform.LookAt(tmp.transform);
@@ -236,7 +236,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
 
     private static bool isValidHealthChange(float amount, int actorNumber)
     {
-        return amount >= 0 && actorNumber >= 1 && actorNumber <= PhotonNetwork.PlayerList.Length;
+        return amount >= 0 && PhotonNetwork.CurrentRoom.GetPlayer(actorNumber) != null;
     }
 
     [PunRPC]
@@ -249,11 +249,11 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
         //ermitteln der Spielerlebn durch die Player properties (PlayerHp sind die Lebenspunkte die Saved werden
         //finden mit Actornumber
         //switched von den Players auf die Playerlist wegen RaceCondition
-        if ((float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] > 0)
+        if ((float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] > 0)
         {
-            PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] = (float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] - amount;
+            PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] = (float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] - amount;
 
-            if ((float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] <= 0)
+            if ((float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] <= 0)
             {
                 bomb.dropBomb();
 
@@ -269,13 +269,13 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
         {
             return;
         }
-        if ((float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] < playerHealth)
+        if ((float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] < playerHealth)
         {
-            PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] = (float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] + amount;
+            PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] = (float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] + amount;
 
-            if ((float)PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] > playerHealth)
+            if ((float)PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] > playerHealth)
             {
-                PhotonNetwork.PlayerList[actorNumber - 1].CustomProperties["PlayerHP"] = playerHealth;
+                PhotonNetwork.CurrentRoom.GetPlayer(actorNumber).CustomProperties["PlayerHP"] = playerHealth;
             }
         }
     }
@@ -286,7 +286,7 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
         GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("Player");
         foreach (var gameObject in gameObjects)
         {
-            gameObject.name = "Name: " + PhotonNetwork.PlayerList[gameObject.GetComponent<PhotonView>().OwnerActorNr - 1].NickName;
+            gameObject.name = "Name: " + PhotonNetwork.CurrentRoom.GetPlayer(gameObject.GetComponent<PhotonView>().OwnerActorNr).NickName;
             playerMovementList.Add(gameObject.GetComponent<PlayerMovement>());
         }
     }

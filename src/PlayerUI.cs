@@ -101,13 +101,13 @@ public class PlayerUI : MonoBehaviour
 
     private void HealthStartup()
     {
-        healthPointsBar.setMaxBar((float)PhotonNetwork.PlayerList[base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr-1].CustomProperties["PlayerHP"]);
+        healthPointsBar.setMaxBar((float)PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
     }
 
     private void Health()
     {
-        healthPointsBar.setBar((float)PhotonNetwork.PlayerList[base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr-1].CustomProperties["PlayerHP"]);
-        healthPointsText.text = PhotonNetwork.PlayerList[base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr-1].CustomProperties["PlayerHP"].ToString();
+        healthPointsBar.setBar((float)PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
+        healthPointsText.text = PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"].ToString();
     }
 
     private void ShieldStartup()
@@ -171,6 +171,7 @@ public class PlayerUI : MonoBehaviour
         }
         catch
         {
+            magazinMunitionText.text = "";   //no ranged weapon in hand
         }
     }
 
@@ -193,6 +194,7 @@ public class PlayerUI : MonoBehaviour
         }
         catch
         {
+            gesamtMunitionText.text = "";   //no ranged weapon in hand
         }
     }
 

@@ -16,6 +16,7 @@ public class RoundManager : MonoBehaviourPunCallbacks
 
     private PlayerListingsMenu playerListingsMenu;
     private SpawnPlayer spawnPlayer;
+    private Vector3 bombStart;   //where the bomb lies when the game starts
     #endregion
 
     #region Public Member
@@ -66,6 +67,7 @@ public class RoundManager : MonoBehaviourPunCallbacks
         roomProperties.Add("Round", 1);
         playerListingsMenu = FindObjectOfType<PlayerListingsMenu>();
         spawnPlayer = FindObjectOfType<SpawnPlayer>();
+        bombStart = GameObject.FindGameObjectWithTag("Bomb").transform.position;
     }
 
     // Update is called once per frame
@@ -84,7 +86,7 @@ public class RoundManager : MonoBehaviourPunCallbacks
                 startBombCountdown = false;
             }
         }
-        if(gameController.planted == false && startBombCountdown == false)
+        if(gameController != null && gameController.planted == false && startBombCountdown == false)
         {
             StopCoroutine("BombCountdownTimer");
             bombCountdownText.text = "";
@@ -222,6 +224,10 @@ public class RoundManager : MonoBehaviourPunCallbacks
         {
             Destroy(go);
         }
+        // The bomb lies at its start again and can be planted anew.
+        GameObject.FindGameObjectWithTag("Bomb").transform.position = bombStart;
+        GameController.instance.planted = false;
+        startBombCountdown = true;
         spawnPlayer.SpawnPlayerAtSpawn();
         spawnPlayer.StartGameCountdown();
     }

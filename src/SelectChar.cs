@@ -28,9 +28,9 @@ public class SelectChar : MonoBehaviourPunCallbacks
 
         // The Supporter default is written at start so the weapon screen finds Ability even if no
         // class is clicked.
-        PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Ability"] = character; //default
+        PhotonNetwork.LocalPlayer.CustomProperties["Ability"] = character; //default
 
-        if (PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Teamnr"].ToString().Equals("1"))
+        if (PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"].ToString().Equals("1"))
         {
             teaminfo.text = "You're in Team: Defending";
             imageHolder.sprite = teamimage[1];
@@ -67,7 +67,7 @@ public class SelectChar : MonoBehaviourPunCallbacks
 
     public void OnClickStartButton()
     {
-        PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["Ability"] = character;
+        PhotonNetwork.LocalPlayer.CustomProperties["Ability"] = character;
         gameObject.SetActive(false);
         chooseWeaponCanvas.SetActive(true);
 

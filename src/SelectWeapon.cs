@@ -70,10 +70,10 @@ public class SelectWeapon : MonoBehaviourPunCallbacks
             Start();
         }
 
-        PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["PrimaryWeapon"] = primaryWeapon;
+        PhotonNetwork.LocalPlayer.CustomProperties["PrimaryWeapon"] = primaryWeapon;
 
         // The secondary weapon is always Pistol whatever the class.
-        PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber - 1].CustomProperties["SecondaryWeapon"] = "Pistol";
+        PhotonNetwork.LocalPlayer.CustomProperties["SecondaryWeapon"] = "Pistol";
 
         FindObjectOfType<SpawnPlayer>().SpawnPlayerAtSpawn();
 

@@ -20,7 +20,7 @@ public class ShieldAndHealthScript : MonoBehaviour
         healthPointsBar.setMaxBar(maximumHealthPoints);
         healthPointsText.text = "" + maximumHealthPoints;
 
-        if (maximumHealthPoints == 0)
+        if (maximumShieldPoints == 0)
         {
             shieldActive = false;
         }

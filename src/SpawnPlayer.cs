@@ -48,7 +48,7 @@ public class SpawnPlayer : MonoBehaviourPunCallbacks
     public void SpawnPlayerAtSpawn()
     {
         #region SpawnPosition Workarounds
-        int teamnumber = (int)PhotonNetwork.PlayerList[PhotonNetwork.LocalPlayer.ActorNumber-1].CustomProperties["Teamnr"];
+        int teamnumber = (int)PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"];
         float spawnX_ATT = spawnpointAttacker.transform.position.x;
         float spawnZ_ATT = spawnpointAttacker.transform.position.z;
 

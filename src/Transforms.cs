@@ -12,8 +12,9 @@ public static class Transforms
     /// <param name="destroyImmediately">If this value is true, the children will be destroyed immediately. Otherwise the children are destroyed at the end of the frame or update().</param>
     public static void DestroyChildren(this Transform t, bool destroyImmediately = false)
     {
-        foreach (Transform child in t)
+        for (int i = t.childCount - 1; i >= 0; i--)   //from the last, so an immediate destroy skips none
         {
+            Transform child = t.GetChild(i);
             if(destroyImmediately)
             {
                 MonoBehaviour.DestroyImmediate(child.gameObject);

@@ -30,7 +30,7 @@ public class WeaponSlot : MonoBehaviourPunCallbacks
     void Start()
     {
         int owner = photonView.OwnerActorNr;
-        string weaponName = (string)PhotonNetwork.PlayerList[owner - 1].CustomProperties[primary ? "PrimaryWeapon" : "SecondaryWeapon"];
+        string weaponName = (string)PhotonNetwork.CurrentRoom.GetPlayer(owner).CustomProperties[primary ? "PrimaryWeapon" : "SecondaryWeapon"];
         weapon = WeaponHolder.weaponHolder.weapons.Find(w => w.name == weaponName);
         if (weapon == null)
         {

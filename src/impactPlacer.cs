@@ -12,9 +12,9 @@ public class impactPlacer : MonoBehaviour
     GameController.AOEDataC aOE;
     private void OnCollisionEnter(Collision collision) 
     {   
-            // Exact comparison, so any slope or ceiling counts. Only perfectly vertical walls take
+            // A face turned up (a floor or a gentle slope) takes the area; a wall or a ceiling takes
             // the raycast path.
-            if(collision.contacts[0].normal.y != 0 )
+            if(collision.contacts[0].normal.y > 0.5f )
             {  
             GameObject go = Instantiate(plane, collision.GetContact(0).point, new Quaternion());
             script = go.GetComponent<EnvDmgScript>();

@@ -176,6 +176,34 @@ public class RoundFlowTests
     }
 
     [Fact]
+    public void AfterAnEarlierPlayerLeftTheGuestChoosesSpawnsFightsHealsAndDies()
+    {
+        // Alice joins as actor 3; Dave (actor 2) leaves, so she is second in a list of two.
+        Play.Session("click Multiplayer", "wait 1", "type Username Alice", "click Submit", "room Arena 3 Bob Dave", "wait 0.5",
+            "click \"RoomListing(Clone)\"", "wait 0.5", "leave Dave", "wait 0.1", "rpc 3 SetTeam", "rpc 3 EnableAbilityMenu");
+        Assert.Equal("You're in Team: Attacking", Play.Text("TeamInfo"));
+        Play.Then("click AbilityStart", "click WeaponStart", "rpc 2 ChangeReadyState", "wait 4");
+        Assert.Equal("Shieldspear", Mine("PrimaryWeapon"));
+        Transform alice = Play.Find("Name: Alice").transform;
+        Assert.InRange(alice.position.z, -22f, -18f);
+        Assert.Equal(PlayerMovement.Team.Attacking, alice.GetComponent<PlayerMovement>().team);
+        Play.Then("key 2", "wait 0.1");
+        Assert.Equal("12", Play.Text("HUD/MagazineAmmo"));
+
+        // Bob, a defender, right in front: a burst of three pistol shots hurts him.
+        Play.Then($"spawn Bob Player {alice.position.x} 1 {alice.position.z + 5}", "wait 0.1", "key Mouse0", "wait 0.5");
+        Assert.Equal(14f, (float)PhotonNetwork.CurrentRoom.GetPlayer(1).CustomProperties["PlayerHP"]);
+
+        Play.Then("rpc 3001 takeDamage 20 3");
+        Assert.Equal("30", Play.Text("HUD/HealthText"));
+        Play.Then("key X", "wait 0.1");
+        Assert.Equal(50f, Mine("PlayerHP"));
+        Play.Then("rpc 3001 takeDamage 50 3", "wait 0.1");
+        Assert.True(Play.Find("DeathScreen").GetComponent<Canvas>().enabled);
+        Assert.False(Play.Active("Name: Alice/Body"));
+    }
+
+    [Fact]
     public void AnotherPlayersDeathIsHisOwn()
     {
         Play.Session(Play.IntoRound);

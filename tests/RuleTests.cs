@@ -58,9 +58,9 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData("Assets/Resources/Player.prefab", "Resources/Player")]
+    [InlineData("Assets/Resources/Prefabs/Player.prefab", "Prefabs/Player")]
     [InlineData("Assets/Prefabs/Player.prefab", "")]
-    public void NetworkPrefabPathStartsAtResourcesWithoutExtension(string assetPath, string expected)
+    public void NetworkPrefabPathIsTheOneInsideResourcesWithoutExtension(string assetPath, string expected)
     {
         Host.Reset();
         GameObject prefab = new GameObject("Player");

@@ -168,7 +168,8 @@ public partial class Object
     {
         for (Type t = from.GetType(); !coreTypes.Contains(t); t = t.BaseType)
         {
-            foreach (FieldInfo f in t.GetFields(Host.Members))
+            // A dictionary is never serialized: the clone keeps the new one its initializer made.
+            foreach (FieldInfo f in t.GetFields(Host.Members).Where(f => !typeof(IDictionary).IsAssignableFrom(f.FieldType)))
             {
                 f.SetValue(to, CopyValue(f.GetValue(from), map));
             }

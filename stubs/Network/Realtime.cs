@@ -76,6 +76,9 @@ public class Room
 
     public bool SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedProperties = null, object webFlags = null) => CustomProperties.Merge(propertiesToSet);
 
+    /// <summary>The player in this room with that actor number, or null.</summary>
+    public Player GetPlayer(int id) => players.Find(p => p.ActorNumber == id);
+
     /// <summary>Null when a player may join, else why not.</summary>
     internal string Refusal() => !isOpen ? "Room '" + Name + "' is closed" : MaxPlayers > 0 && players.Count >= MaxPlayers ? "Room '" + Name + "' is full" : null;
 

@@ -113,12 +113,15 @@ namespace UnityEngine
             var sends = triggerPairs.Where(p => !Has(now, p)).Select(p => (p, "OnTriggerExit"))
                 .Concat(now.Select(p => (p, Has(triggerPairs, p) ? "OnTriggerStay" : "OnTriggerEnter"))).ToList();
             triggerPairs = now;
-            foreach (((Collider a, Collider b), string message) in sends)
+            // Unity's physics step comes before Update: what a script destroyed in this Update gets no more messages.
+            foreach (((Collider a, Collider b), string message) in sends.Where(s => !Doomed(s.Item1.a) && !Doomed(s.Item1.b)))
             {
                 Send(a, message, b);
                 Send(b, message, a);
             }
         }
+
+        private static bool Doomed(Component c) => Host.pendingDestroy.Contains(c.gameObject) || Host.pendingDestroy.Contains(c.transform.root.gameObject);
 
         // A pair is the same either way round.
         private static bool Has(HashSet<(Collider a, Collider b)> set, (Collider a, Collider b) p) => set.Contains(p) || set.Contains((p.b, p.a));
