@@ -128,6 +128,10 @@ public class CombatTests
             Play.Then("rpc 2001 healPlayer 50 2", "key Mouse0", "wait 0.2", "key Mouse0", "wait 1.4");
             Assert.Equal(15f, HP(2));
         }
+
+        // An attack at the end of the last one's cooldown lasts its whole time: walking into Bob late in it hits.
+        Play.Then("hold S", "wait 0.6", "release S", "rpc 2001 healPlayer 50 2", "key Mouse0", "wait 1.5", "key Mouse0", "hold W", "wait 0.7", "release W");
+        Assert.Equal(15f, HP(2));
     }
 
     [Fact]
@@ -163,6 +167,24 @@ public class CombatTests
         Play.Then("wait 4.5");
         Assert.Equal(10f, HP(2));
         Assert.False(Play.Active("AOEArea(Clone)"));
+
+        // Bob's cast of the same ability leaves Alice's recharged charge alone.
+        Play.Then("wait 2.5", "rpc 2001 castAOE", "key X", "wait 0.1");
+        Assert.Equal(2, Object.FindObjectsOfType<impactPlacer>().Length);
+    }
+
+    [Fact]
+    public void TankAreaReleasesWhoLeavesWhileBobStaysAndEveryoneWhenItExpires()
+    {
+        Round("Tank");
+        Play.Then("key X", "wait 0.7", "hold W", "wait 0.5", "release W", "hold S", "wait 1", "release S");
+        float z = Alice.position.z;
+        Play.Then("hold S", "wait 0.5", "release S");
+        Assert.InRange(Alice.position.z - z, 5.5f, 6.5f);
+        Play.Then("hold W", "wait 1.6", "release W", "wait 2");
+        z = Alice.position.z;
+        Play.Then("hold S", "wait 0.5", "release S");
+        Assert.InRange(Alice.position.z - z, 5.5f, 6.5f);
     }
 
     [Fact]
@@ -201,6 +223,10 @@ public class CombatTests
         Play.Then("key Mouse0", "wait 0.5");
         Assert.NotEqual(at.z, Alice.position.z);
         Assert.Equal("9", Play.Text("HUD/MagazineAmmo"));
+
+        // Bob defuses on his client: his RPC moves the bomb here too.
+        Play.Then("spawn Bob Player 0 1 20", "rpc 1001 defuseBomb");
+        Assert.Equal(new Vector3(0, -5, 0), Bomb);
     }
 
     [Fact]

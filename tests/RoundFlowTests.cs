@@ -148,6 +148,12 @@ public class RoundFlowTests
         Play.Then("wait 3");
         Assert.Equal("", Play.Text("BombTimer"));
         Assert.NotEqual(round, Play.Text("RoundTimer"));
+
+        // The next round: the bomb lies at its start again, and Alice, now attacking, plants it.
+        Play.Then("wait 118", "spawn Bob Player 0 1 20", "wait 1");
+        Assert.Equal(new Vector3(0, 0.5f, -16), Play.Find("Bomb").transform.position);
+        Play.Then("hold W", "wait 0.6", "release W", "key E", "wait 2.1");
+        Assert.Equal("00:59", Play.Text("BombTimer"));
     }
 
     [Fact]
