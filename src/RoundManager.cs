@@ -109,8 +109,8 @@ public class RoundManager : MonoBehaviourPunCallbacks
         while(true)
         {
             secondsGC -= 1;
-            string zero分 = "";
-            string zero秒 = "";
+            string zeroMinutes = "";
+            string zeroSeconds = "";
             if(secondsGC < 0)
             {
                 secondsGC = 59;
@@ -118,13 +118,13 @@ public class RoundManager : MonoBehaviourPunCallbacks
             }
             if(minutesGC < 10)
             {
-                zero分 = "0";
+                zeroMinutes = "0";
             }
             if(secondsGC < 10)
             {
-                zero秒 = "0";
+                zeroSeconds = "0";
             }
-            countdownText.text = zero分 + minutesGC + ":" + zero秒 + secondsGC;
+            countdownText.text = zeroMinutes + minutesGC + ":" + zeroSeconds + secondsGC;
             if(minutesGC < 0)
             {
                 countdownText.text = "00:00";
@@ -152,8 +152,8 @@ public class RoundManager : MonoBehaviourPunCallbacks
         while(true)
         {
             secondsBC -= 1;
-            string zeroBC分 = "";
-            string zeroBC秒 = "";
+            string zeroBCMinutes = "";
+            string zeroBCSeconds = "";
             if(secondsBC < 0)
             {
                 secondsBC = 59;
@@ -161,13 +161,13 @@ public class RoundManager : MonoBehaviourPunCallbacks
             }
             if(minutesBC < 10)
             {
-                zeroBC分 = "0";
+                zeroBCMinutes = "0";
             }
             if(secondsBC < 10)
             {
-                zeroBC秒 = "0";
+                zeroBCSeconds = "0";
             }
-            bombCountdownText.text = zeroBC分 + minutesBC + ":" + zeroBC秒 + secondsBC;
+            bombCountdownText.text = zeroBCMinutes + minutesBC + ":" + zeroBCSeconds + secondsBC;
             if(minutesBC < 0)
             {
                 bombCountdownText.text = "00:00";
