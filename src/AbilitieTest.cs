@@ -19,15 +19,15 @@ public class AbilitieTest : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.N))
         {
-            AbbilietieOneUp(1);
+            AbilitieOneUp(1);
         }
         if (Input.GetKeyDown(KeyCode.M))
         {
-            AbbilietieOneUsed();
+            AbilitieOneUsed();
         }
     }
 
-    private void AbbilietieOneUp(int abilitiesPointsUp)
+    private void AbilitieOneUp(int abilitiesPointsUp)
     {
         if (currentAbilitieOnePoints + abilitiesPointsUp > maximumAbilitieOnePoints)
         {
@@ -41,7 +41,7 @@ public class AbilitieTest : MonoBehaviour
         }
     }
 
-    private void AbbilietieOneUsed()
+    private void AbilitieOneUsed()
     {
         currentAbilitieOnePoints = 0;
         abilitieOneBar.setBar(currentAbilitieOnePoints);

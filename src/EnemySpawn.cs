@@ -55,15 +55,15 @@ public class EnemySpawn : MonoBehaviour
     }
 
 
-    private void Respawn(GameObject c, int p)
+    private void Respawn(GameObject enemyObject, int index)
     {
-        timeSinceDeath[p] += Time.deltaTime;
-        if (timeSinceDeath[p] > GameController.instance.respawnTimer)
+        timeSinceDeath[index] += Time.deltaTime;
+        if (timeSinceDeath[index] > GameController.instance.respawnTimer)
         {
-            c.SetActive(true);
-            c.GetComponent<Enemy>().dead = false;
-            c.GetComponent<Enemy>().currentHealth = c.GetComponent<Enemy>().maxHealth;
-            timeSinceDeath[p] = 0;
+            enemyObject.SetActive(true);
+            enemyObject.GetComponent<Enemy>().dead = false;
+            enemyObject.GetComponent<Enemy>().currentHealth = enemyObject.GetComponent<Enemy>().maxHealth;
+            timeSinceDeath[index] = 0;
         }
     }
 }

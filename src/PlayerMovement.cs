@@ -74,14 +74,14 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
 
         if ((int)PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"] == 2 && photonView.IsMine)
         {
-            GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
-            transform.LookAt(tmp.transform);
+            GameObject lookAtPoint = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
+            transform.LookAt(lookAtPoint.transform);
             team = Team.Attacking;
         }
         else
         {
-            GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointDefender");
-            transform.LookAt(tmp.transform);
+            GameObject lookAtPoint = GameObject.FindGameObjectWithTag("LookAtPointDefender");
+            transform.LookAt(lookAtPoint.transform);
             team = Team.Defending;
         }
 
@@ -109,13 +109,13 @@ public class PlayerMovement : MonoBehaviourPunCallbacks
                 this.transform.position = new Vector3(spawnPlayer.OldX, spawnPlayer.ySpawnOffset, spawnPlayer.OldZ);
                 if ((int)(PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"]) == 2)
                 {
-                    GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
-                    transform.LookAt(tmp.transform);
+                    GameObject lookAtPoint = GameObject.FindGameObjectWithTag("LookAtPointAttacker");
+                    transform.LookAt(lookAtPoint.transform);
                 }
                 else
                 {
-                    GameObject tmp = GameObject.FindGameObjectWithTag("LookAtPointDefender");
-                    transform.LookAt(tmp.transform);
+                    GameObject lookAtPoint = GameObject.FindGameObjectWithTag("LookAtPointDefender");
+                    transform.LookAt(lookAtPoint.transform);
                 }
                 controller.enabled = true;
                 respawned = true;

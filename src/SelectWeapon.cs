@@ -81,16 +81,16 @@ public class SelectWeapon : MonoBehaviourPunCallbacks
 
         GameObject.FindGameObjectWithTag("MainMenuSoundtrack").GetComponent<AudioSource>().Stop();
 
-        VoiceManager snorlaxtime = FindObjectOfType<VoiceManager>();
+        VoiceManager voiceManager = FindObjectOfType<VoiceManager>();
 
         // Team 1 hears the defender start line; every other team hears the attacker one.
         if (PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"].ToString().Equals("1"))
         {
-            snorlaxtime.PlayDefenderStart();
+            voiceManager.PlayDefenderStart();
         }
         else
         {
-            snorlaxtime.PlayAttackerStart();
+            voiceManager.PlayAttackerStart();
         }
 
     }

@@ -18,9 +18,9 @@ public class SetTeam : MonoBehaviourPunCallbacks
     public void SetAvailableTeamnr()
     {
         for(int i = 0; i < PhotonNetwork.CurrentRoom.PlayerCount; i++){
-            int temp = Random.Range(0, PhotonNetwork.CurrentRoom.PlayerCount);
-            if(!available.Contains(temp)){
-                available.Add(temp);
+            int draw = Random.Range(0, PhotonNetwork.CurrentRoom.PlayerCount);
+            if(!available.Contains(draw)){
+                available.Add(draw);
             } else {
                 i--;
             }

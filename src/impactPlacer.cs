@@ -9,7 +9,7 @@ public class impactPlacer : MonoBehaviour
     public LayerMask groundLayer;
 
     EnvDmgScript script;
-    GameController.AOEDataC aOE;
+    GameController.AOEDataC aoeData;
     private void OnCollisionEnter(Collision collision) 
     {   
             // A face turned up (a floor or a gentle slope) takes the area; a wall or a ceiling takes
@@ -21,15 +21,15 @@ public class impactPlacer : MonoBehaviour
             go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y +0.1f, go.transform.position.z);
             // Settings come from the most recent AOE cast on this client, not necessarily the one
             // that threw this sphere.
-            aOE = GameController.instance.Data;
-                script.dmg = aOE.Dmg;
-                script.damageTickRate = aOE.DamageTickRate;
-                script.damage = aOE.Damage;
-                script.slow = aOE.Slow;
-                script.slowFactor = aOE.SlowFactor;
+            aoeData = GameController.instance.Data;
+                script.dmg = aoeData.Dmg;
+                script.damageTickRate = aoeData.DamageTickRate;
+                script.damage = aoeData.Damage;
+                script.slow = aoeData.Slow;
+                script.slowFactor = aoeData.SlowFactor;
                 // Timed, so the area expires after activeTime.
                 script.timed = true;
-                script.activeTime =  aOE.ActiveTime;
+                script.activeTime =  aoeData.ActiveTime;
             Destroy(gameObject);
             }
             else
@@ -43,14 +43,14 @@ public class impactPlacer : MonoBehaviour
                     script = go.GetComponent<EnvDmgScript>();
                     // Lifted 0.01 above the ground to avoid clipping into it.
                     go.transform.position = new Vector3(go.transform.position.x, hit.point.y +0.01f, go.transform.position.z);
-                    aOE = GameController.instance.Data;
-                    script.dmg = aOE.Dmg;
-                    script.damageTickRate = aOE.DamageTickRate;
-                    script.damage = aOE.Damage;
-                    script.slow = aOE.Slow;
-                    script.slowFactor = aOE.SlowFactor;
+                    aoeData = GameController.instance.Data;
+                    script.dmg = aoeData.Dmg;
+                    script.damageTickRate = aoeData.DamageTickRate;
+                    script.damage = aoeData.Damage;
+                    script.slow = aoeData.Slow;
+                    script.slowFactor = aoeData.SlowFactor;
                     script.timed = true;
-                    script.activeTime = aOE.ActiveTime;
+                    script.activeTime = aoeData.ActiveTime;
                 }
                 Destroy(gameObject);
             }
