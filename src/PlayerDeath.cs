@@ -89,11 +89,11 @@ public class PlayerDeath : MonoBehaviourPunCallbacks
     {
         // RemoveDeathPlayer runs on every client for this photonView, so all of them hide this
         // character.
-        base.photonView.RPC("RemoveDeathPlayer", RpcTarget.All);
+        photonView.RPC("RemoveDeathPlayer", RpcTarget.All);
         // Teamnr comes from PlayerListingsMenu.SetTeam: 1 is defending, 2 is attacking.
         int playerTeamnr = (int)PhotonNetwork.LocalPlayer.CustomProperties["Teamnr"];
         // Sent only to the master client, which keeps the dead lists in RoundManager.
-        base.photonView.RPC("AddDeathPlayer", RpcTarget.MasterClient, playerTeamnr);
+        photonView.RPC("AddDeathPlayer", RpcTarget.MasterClient, playerTeamnr);
 
 
         // Lowers the own camera 2 units and tilts it 60 degrees for a fallen view before the

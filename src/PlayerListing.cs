@@ -19,8 +19,7 @@ public class PlayerListing : MonoBehaviour
     public void SetPlayerInfo(Player p)
     {
         Player = p;
-        string s = Player.NickName;
-        text.text = s;
+        text.text = Player.NickName;
     }
 
 }

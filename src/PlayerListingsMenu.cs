@@ -104,8 +104,8 @@ public class PlayerListingsMenu : MonoBehaviourPunCallbacks
                 setTeam.SetAvailableTeamnr();
                 // RPCs from one sender arrive in order, so teams are set before the ability menu
                 // opens and SelectChar.Start reads Teamnr.
-                base.photonView.RPC("SetTeam", RpcTarget.All);
-                base.photonView.RPC("EnableAbilityMenu", RpcTarget.All);
+                photonView.RPC("SetTeam", RpcTarget.All);
+                photonView.RPC("EnableAbilityMenu", RpcTarget.All);
             }
         }
 

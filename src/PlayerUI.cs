@@ -101,13 +101,13 @@ public class PlayerUI : MonoBehaviour
 
     private void HealthStartup()
     {
-        healthPointsBar.setMaxBar((float)PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
+        healthPointsBar.setMaxBar((float)PhotonNetwork.CurrentRoom.GetPlayer(gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
     }
 
     private void Health()
     {
-        healthPointsBar.setBar((float)PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
-        healthPointsText.text = PhotonNetwork.CurrentRoom.GetPlayer(base.gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"].ToString();
+        healthPointsBar.setBar((float)PhotonNetwork.CurrentRoom.GetPlayer(gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"]);
+        healthPointsText.text = PhotonNetwork.CurrentRoom.GetPlayer(gameObject.GetComponentInParent<PhotonView>().OwnerActorNr).CustomProperties["PlayerHP"].ToString();
     }
 
     private void ShieldStartup()
@@ -155,7 +155,7 @@ public class PlayerUI : MonoBehaviour
     {
         try
         {
-            WeaponSlot weaponSlotVonPlayer = base.gameObject.transform.parent.gameObject.GetComponentInChildren(typeof(WeaponSlot)) as WeaponSlot;
+            WeaponSlot weaponSlotVonPlayer = gameObject.transform.parent.gameObject.GetComponentInChildren<WeaponSlot>();
             RangedWeapon waffe = weaponSlotVonPlayer.Weapon as RangedWeapon;
             
             if(weaponSlotVonPlayer.enabled == true)
@@ -164,7 +164,7 @@ public class PlayerUI : MonoBehaviour
             }
             else
             {
-                RangedWeapon waffe2 = (base.gameObject.transform.parent.gameObject.GetComponentInChildren(typeof(WeaponSlot)) as WeaponSlot).Weapon as RangedWeapon;
+                RangedWeapon waffe2 = gameObject.transform.parent.gameObject.GetComponentInChildren<WeaponSlot>().Weapon as RangedWeapon;
                 magazinMunitionText.text = waffe2.CurrentAmmo.ToString();
             }
             
@@ -179,7 +179,7 @@ public class PlayerUI : MonoBehaviour
     {
         try
         {
-            WeaponSlot weaponSlotVonPlayer = base.gameObject.transform.parent.gameObject.GetComponentInChildren(typeof(WeaponSlot)) as WeaponSlot;
+            WeaponSlot weaponSlotVonPlayer = gameObject.transform.parent.gameObject.GetComponentInChildren<WeaponSlot>();
             RangedWeapon waffe = weaponSlotVonPlayer.Weapon as RangedWeapon;
             
             if (weaponSlotVonPlayer.enabled == true)
@@ -188,7 +188,7 @@ public class PlayerUI : MonoBehaviour
             }
             else
             {
-                RangedWeapon waffe2 = (base.gameObject.transform.parent.gameObject.GetComponentInChildren(typeof(WeaponSlot)) as WeaponSlot).Weapon as RangedWeapon;
+                RangedWeapon waffe2 = gameObject.transform.parent.gameObject.GetComponentInChildren<WeaponSlot>().Weapon as RangedWeapon;
                 gesamtMunitionText.text = waffe2.ammo.ToString();
             }
         }

@@ -184,7 +184,7 @@ public class RangedWeapon : Weapon
 
 
     /**
-     * Back from achzenchieren, one step a call; WeaponSlot calls it every frame while not aiming.
+     * Back from aiming down sight, one step a call; WeaponSlot calls it every frame while not aiming.
      */
     public void resetCam(float targetFoV)
     {

@@ -20,8 +20,7 @@ public class ScoreboardPlayerListening : MonoBehaviour
     public void SetPlayerInfo(Player p)
     {
         Player = p;
-        string s = Player.NickName;
-        Name.text = s;
+        Name.text = Player.NickName;
     }
 
 }

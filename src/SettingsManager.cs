@@ -52,7 +52,7 @@ public class SettingsManager : MonoBehaviour
 
         Screen.SetResolution(width, height, false);
         resolutionDropdown.value = resolutionDropdown.options.FindIndex(op => op.text == width + "x" + height);
-        fullscreenToggle.GetComponent<Toggle>().isOn = false;
+        fullscreenToggle.isOn = false;
         fullscreenToggle.onValueChanged.AddListener(delegate { OnFullscreenToggle(); });
         mouseSensitivitySlider.onValueChanged.AddListener(delegate { OnMouseChange(); });
         resolutionDropdown.onValueChanged.AddListener(delegate { OnResolutionChange(); });
@@ -118,8 +118,7 @@ public class SettingsManager : MonoBehaviour
     /// </summary>
     public void OnMouseChange()
     {
-        float mouseValue = mouseSensitivitySlider.value;
-        mouseSensitivity = mouseValue;
+        mouseSensitivity = mouseSensitivitySlider.value;
     }
     #endregion
 
